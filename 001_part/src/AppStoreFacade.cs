@@ -13,6 +13,7 @@ public class AppStoreFacade : MonoBehaviour
 
 	public static void OpenAppStore(string str)
 	{
+		openAppStore(str);
 	}
 
 }

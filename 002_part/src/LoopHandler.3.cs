@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang;
 
 
 public partial class LoopHandler : MonoBehaviour

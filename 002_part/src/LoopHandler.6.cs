@@ -68,7 +68,7 @@ public partial class LoopHandler : MonoBehaviour {
 			textGameVersion.transform.position = new Vector3(6.25f, -6.6f, 0);
 			// Buttons use z -0.05 and backgrounds and texts use 0. Keep this gap so the buttons
 			// stay layered apart from the panels behind them.
-			textCBGWebsite.transform.position = new Vector3(6.25f, -6.9f, 0);
+			textLANBEVIAWebsite.transform.position = new Vector3(6.25f, -6.9f, 0);
 			textCode.transform.position = new Vector3(10.8f, -3.4f, 0);
 			textGraphics.transform.position = new Vector3(10.8f, -4.5f, 0);
 			textMusics.transform.position = new Vector3(10.8f, -5.3f, 0);
@@ -157,7 +157,7 @@ public partial class LoopHandler : MonoBehaviour {
 			
 			// credits
 			textGameVersion.transform.position = new Vector3(6.25f, -6.5f, 0);
-			textCBGWebsite.transform.position = new Vector3(6.25f, -6.8f, 0);
+			textLANBEVIAWebsite.transform.position = new Vector3(6.25f, -6.8f, 0);
 			textCode.transform.position = new Vector3(10.8f, -3.3f, 0);
 			textGraphics.transform.position = new Vector3(10.8f, -4.4f, 0);
 			textMusics.transform.position = new Vector3(10.8f, -5.2f, 0);
@@ -242,7 +242,7 @@ public partial class LoopHandler : MonoBehaviour {
 			
 			// credits
 			textGameVersion.transform.position = new Vector3(6.75f, -6.6f, 0);
-			textCBGWebsite.transform.position = new Vector3(6.75f, -6.9f, 0);
+			textLANBEVIAWebsite.transform.position = new Vector3(6.75f, -6.9f, 0);
 			textCode.transform.position = new Vector3(11.85f, -3.4f, 0);
 			textGraphics.transform.position = new Vector3(11.85f, -4.5f, 0);
 			textMusics.transform.position = new Vector3(11.85f, -5.3f, 0);
@@ -327,7 +327,7 @@ public partial class LoopHandler : MonoBehaviour {
 			
 			// credits
 			textGameVersion.transform.position = new Vector3(6.75f, -6.6f, 0);
-			textCBGWebsite.transform.position = new Vector3(6.75f, -6.9f, 0);
+			textLANBEVIAWebsite.transform.position = new Vector3(6.75f, -6.9f, 0);
 			textCode.transform.position = new Vector3(11.95f, -3.4f, 0);
 			textGraphics.transform.position = new Vector3(11.95f, -4.5f, 0);
 			textMusics.transform.position = new Vector3(11.95f, -5.3f, 0);
@@ -410,7 +410,7 @@ public partial class LoopHandler : MonoBehaviour {
 			
 			// credits
 			textGameVersion.transform.position = new Vector3(6.85f, -6.6f, 0);
-			textCBGWebsite.transform.position = new Vector3(6.85f, -6.9f, 0);
+			textLANBEVIAWebsite.transform.position = new Vector3(6.85f, -6.9f, 0);
 			textCode.transform.position = new Vector3(12.5f, -3.4f, 0);
 			textGraphics.transform.position = new Vector3(12.5f, -4.5f, 0);
 			textMusics.transform.position = new Vector3(12.5f, -5.3f, 0);
@@ -493,7 +493,7 @@ public partial class LoopHandler : MonoBehaviour {
 			
 			// credits
 			textGameVersion.transform.position = new Vector3(6.75f, -6.6f, 0);
-			textCBGWebsite.transform.position = new Vector3(6.75f, -6.9f, 0);
+			textLANBEVIAWebsite.transform.position = new Vector3(6.75f, -6.9f, 0);
 			textCode.transform.position = new Vector3(11.7f, -3.4f, 0);
 			textGraphics.transform.position = new Vector3(11.7f, -4.5f, 0);
 			textMusics.transform.position = new Vector3(11.7f, -5.3f, 0);
