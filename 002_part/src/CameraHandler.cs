@@ -200,8 +200,8 @@ public class CameraHandler : MonoBehaviour
  				if (cameraTransform.position != SPLASH_POS)
  				{
  					cameraTransform.position += dirVector * deltaTime * 2f;
- 					// The step can overshoot, so only the arrival check decides when to stop, and
- 					// then y is snapped onto the target.
+ 					// The step can overshoot, so the arrival check decides when to stop, and then y
+ 					// is snapped onto the target; a step that lands on it stops below.
  					if (cameraTransform.position.y <= SPLASH_POS.y)
  					{
  						camState = IDLE;
@@ -211,6 +211,8 @@ public class CameraHandler : MonoBehaviour
 							cameraTransform.position.z);
  					}
  				}
+ 				else
+ 					camState = IDLE;
  			}
 		}
 		else if (LoopHandler.loopMainState == LoopHandler.MAIN_STATE)

@@ -294,6 +294,9 @@ public partial class LoopHandler : MonoBehaviour
 					loopSubState = ENTER_STATE;
 					loopPrevState = SPLASH_STATE;
 					loopNewState = NONE;
+					
+					// The title, background, button and store textures that the splash left out
+					mp.LoadMenuAssets();
 				}
 			}
 		}
