@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public class Host
@@ -13,8 +14,8 @@ public class Host
     /// <summary>Starts the player: scene 0, whose GameLoader loads the game's scene.</summary>
     public Host(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, int width = 960, int height = 640, bool online = true, Action<string> echo = null)
     {
+        FreshProcess();
         Engine.Reset();
-        PluginHost.Reset();
         Engine.SetPlatform(platform);
         Engine.SetScreen(width, height);
         Engine.SetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
@@ -26,6 +27,20 @@ public class Host
     }
 
     public bool Quit { get { return Engine.HasQuit; } }
+
+    // A new run starts as a new process would: the scripts' and plugins' static fields as they
+    // were before anything ran (a run of its own needs none of this; tests restart in one process).
+    static readonly List<(FieldInfo field, object value)> initial =
+        new[] { typeof(LoopHandler).Assembly, typeof(PluginHost).Assembly }.SelectMany(a => a.GetTypes())
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
+
+    public static void FreshProcess()
+    {
+        foreach (var (field, value) in initial)
+            field.SetValue(null, value is Array a ? a.Clone() : value is System.Collections.ICollection ? Activator.CreateInstance(value.GetType()) : value);
+    }
 
     public void Frame()
     {

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// <summary>The host's side of the plugin stand-ins: their log, their answers, and what a test sets.</summary>
 public static class PluginHost
 {
-    static readonly Queue<Action> answers = new Queue<Action>();
+    static Queue<Action> answers = new Queue<Action>();
     public static Action<string> Output = s => { };
     /// <summary>The open Android dialog ("alert" or "prompt"), or null.</summary>
     public static string OpenDialog { get; internal set; }
@@ -19,12 +19,6 @@ public static class PluginHost
     public static bool AnswerPaid;
     /// <summary>Makes Game Center score posts fail.</summary>
     public static bool ScoresFail;
-
-    public static void Reset()
-    {
-        answers.Clear(); OpenDialog = null; BillingSupported = true; AnswerPaid = false; ScoresFail = false;
-        TwitterAndroid.loggedIn = false; FacebookAndroid.loggedIn = false; GameCenterBinding.authenticated = false;
-    }
 
     internal static void Log(string s) { Output(s); }
     internal static void Later(Action a) { answers.Enqueue(a); }

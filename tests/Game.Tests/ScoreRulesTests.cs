@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class ScoreRulesTests
+public class ScoreRulesTests : Play
 {
     [Fact]
     public void BonusAddsTimeLeftOnlyForAClearedStageInRange()
