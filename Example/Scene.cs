@@ -118,6 +118,31 @@ public static class Scene
         With<MeshRenderer>(star);
         Set(With<ShootingStarHandler>(star), "tr", With<TrailRenderer>(star));
         Engine.Register("Prefabs/UI/ShootingStar", star);
+
+        // stage blocks and scenery: a blank placeholder for each path that StageHandler loads
+        for (int stageNumber = 1; stageNumber <= StageHandler.STAGES_COUNT; stageNumber++)
+            for (int b = 0; b < 15; b++)
+                Engine.Register(string.Format("Prefabs/Stages/Stage{0:00}/block{1:00}", stageNumber, b), Block(40));
+        for (int world = 1; world <= 6; world++)
+            for (int f = 1; f <= 3; f++)
+            {
+                var fg = Obj("FG" + f, 0, 2 - f, 2);
+                With<MeshRenderer>(fg);
+                var handler = With<FgElementHandler>(fg);
+                handler.originalPos = fg.transform.position;
+                handler.originalScale = new Vector2(1, 1);
+                Engine.Register(string.Format("Prefabs/Foregrounds/FG_World{0:00}/FG{1:00}", world, f), fg);
+            }
+    }
+
+    /// <summary>A block of the given width (its BoxCollider), with its BlockHandler and one plain child.</summary>
+    public static GameObject Block(float width)
+    {
+        var block = Obj("block", 0, 0, 0);
+        Engine.SetSize(With<BoxCollider>(block), new Vector3(width, 10, 1));
+        With<BlockHandler>(block);
+        With<MeshRenderer>(Obj("ground", 0, -2.5f, 0, block.transform));
+        return block;
     }
 
     static Renderer Plane(string name, float x, float y, float z, Transform parent, float scale)
