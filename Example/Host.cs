@@ -106,7 +106,7 @@ public class Host
                 else if (r != null && r.isVisible && r.material.color.a > 0)
                 {
                     var mesh = go.GetComponent(typeof(TextMesh)) as TextMesh;
-                    if (mesh != null) shown.Add("text " + Engine.Name(go) + ": " + mesh.text);
+                    if (mesh != null) { if (mesh.text != "") shown.Add("text " + Engine.Name(go) + ": " + mesh.text); }
                     else if (r.material.mainTexture != null) shown.Add("control " + Engine.Name(go) + ": " + Engine.Name(r.material.mainTexture));
                 }
             }

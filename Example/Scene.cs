@@ -135,13 +135,20 @@ public static class Scene
             }
     }
 
-    /// <summary>A block of the given width (its BoxCollider), with its BlockHandler and one plain child.</summary>
+    /// <summary>
+    /// A block of the given width (its BoxCollider) with its BlockHandler and one child: a blank
+    /// on-stage text, since a stage being cleared waits until every block's elements have removed
+    /// themselves, and a plain child never would.
+    /// </summary>
     public static GameObject Block(float width)
     {
         var block = Obj("block", 0, 0, 0);
         Engine.SetSize(With<BoxCollider>(block), new Vector3(width, 10, 1));
         With<BlockHandler>(block);
-        With<MeshRenderer>(Obj("ground", 0, -2.5f, 0, block.transform));
+        var blank = Obj("blank", 0, 0, 0, block.transform);
+        With<MeshRenderer>(blank);
+        With<TextMesh>(blank);
+        With<OnStageTextHandler>(blank);
         return block;
     }
 
@@ -200,7 +207,9 @@ public static class Scene
     // third line and the version are the scene's own and are not here: their names stand in).
     static readonly System.Collections.Generic.Dictionary<string, string> SceneTexts = new System.Collections.Generic.Dictionary<string, string>
     {
-        { "textStageNumber", "Stage-1" }, { "textWorldName", "Green Hills" }, { "textPlayTime", "--:--" },
+        { "textStageNumber", "Stage-1" }, { "textWorldName", "Green Hills" }, { "textPlayTime", "--:--" }, { "textPause", "PAUSE" },
+        { "textGameOver", "GAME OVER" }, { "textStageClear", "STAGE CLEAR" }, { "textTimeOut", "TIME OUT" }, { "textLoading", "Loading..." },
+        { "textCalibrating", "Calibrating..." },
     };
 
     // Every renderer, text mesh and on-screen text of the loop gets its object, named as the field
@@ -216,6 +225,7 @@ public static class Scene
                 var go = Obj(name, t.name == null ? 0.5f : t.x, t.name == null ? 0.4f : t.y, 0);
                 var text = With<GUIText>(go);
                 text.enabled = false;
+                text.text = SceneTexts.ContainsKey(name) ? SceneTexts[name] : "";
                 f.SetValue(lh, text);
             }
             else if (f.FieldType == typeof(TextMesh) || f.FieldType == typeof(Renderer))

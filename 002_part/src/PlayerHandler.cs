@@ -130,7 +130,8 @@ public class PlayerHandler : MonoBehaviour {
 				playerTransform.localPosition = new Vector3(playerTransform.localPosition.x, -PLAYER_Y_LIMIT, playerTransform.localPosition.z);
 			}
 		} else if (state == DEAD) {
-			if (rh.meshRenderer.isVisible || rh.tr.material.color.a > 0.0f || rh.bodyColor.a > 0)
+			// The dead comet is still seen while its body shows (in view and not faded) or its trail does.
+			if ((rh.meshRenderer.isVisible && rh.bodyColor.a > 0) || rh.tr.material.color.a > 0.0f)
 				return;
 			Clear(true);
 		}
