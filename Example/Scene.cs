@@ -195,6 +195,8 @@ public static class Scene
         ("bgBlack", 0, 0, 0.5f, 5, 5), ("bgBlackTrick", 0, 0, 0.6f, 5, 5),
     };
 
+    static readonly string[] InGameButtons = { "buttonMenu", "buttonResume", "buttonResume2", "buttonRetry", "buttonNextStage", "buttonPause", "frameInGame" };
+
     // Viewport places (0..1) of the on-screen texts.
     static readonly (string name, float x, float y)[] TextPlaces =
     {
@@ -241,7 +243,8 @@ public static class Scene
                 if (name.StartsWith("bgBlack")) r.material.color = new Color(0, 0, 0, 0);
                 if (name.StartsWith("button") || name == "frameInGame")
                 {
-                    With<BoxCollider>(go);
+                    // the in-game buttons' colliders start off, as their renderers do; the loop turns them on
+                    With<BoxCollider>(go).enabled = !InGameButtons.Contains(name);
                     if (name.StartsWith("buttonArrow")) With<ButtonArrowHandler>(go).slideDir = name == "buttonArrowLeft" ? 0 : 1;
                     else With<ButtonStandardHandler>(go);
                 }

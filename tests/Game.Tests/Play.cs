@@ -28,6 +28,17 @@ public abstract class Play : IDisposable
         return host;
     }
 
+    /// <summary>Plays stage 1 from stage select until the comet is live and the HUD is in place.</summary>
+    protected void ToStage(Action setup = null)
+    {
+        ToMenu();
+        if (setup != null) setup();
+        Go("buttonStart");
+        host.Click("buttonPlay");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE &&
+                      !Get<Renderer>("bgBlack").enabled, 10);
+    }
+
     protected static bool Idle { get { return Get<CameraHandler>("Main Camera").camState == CameraHandler.IDLE; } }
 
     protected void WaitFor(Func<bool> condition, float seconds)

@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StageTests : Play
+{
+    static string Text(string name) { return Get<GUIText>(name).text; }
+    static bool On(string name) { return Get<Renderer>(name).enabled && Obj(name).active; }
+
+    [Fact]
+    public void PlayCountsTheTimerDownAndSteersTheCometWithinItsLimit()
+    {
+        ToStage();
+        Assert.True(Logged("play travelize_full"));
+        host.Wait(1.1f);
+        string before = Text("textCheckPointTimer");
+        host.Wait(1);
+        Assert.Equal(int.Parse(before.Substring(3)) - 1, int.Parse(Text("textCheckPointTimer").Substring(3)));
+        var comet = Obj("Player").transform;
+        host.Run("axis Vertical 1");
+        host.Wait(1.5f);
+        Assert.Equal(PlayerHandler.PLAYER_Y_LIMIT, comet.localPosition.y);
+        host.Run("axis Vertical -1");
+        host.Wait(0.5f);
+        Assert.True(comet.localPosition.y < PlayerHandler.PLAYER_Y_LIMIT - 2);
+    }
+
+    [Fact]
+    public void TimeOutKillsTheCometShowsGameOverAndRetryOrMenuFollow()
+    {
+        ToStage(() => RotationHandler.DELTA_ENERGY = 0);
+        StageHandler.timerCheckPoint = 1.5f;
+        WaitFor(() => Get<GUIText>("textTimeOut").enabled, 3);
+        Assert.Equal("00:00", Text("textCheckPointTimer"));
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.GAMEOVER_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 8);
+        Assert.True(Logged("sound game_over"));
+        Assert.True(Get<GUIText>("textGameOver").enabled);
+        Assert.StartsWith("score= ", Text("textStatTotalScore"));
+        Assert.True(On("buttonRetry") && On("buttonMenu") && !On("buttonResume"));
+        host.Click("frameInGame");
+        Assert.StartsWith("traveled= ", Text("textStatTraveledMeters"));
+        Assert.True(Get<GUIText>("textStatBurnedBirdCount").enabled && !Get<GUIText>("textStatTotalScore").enabled);
+
+        host.Click("buttonRetry");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        Assert.True(StageHandler.timerCheckPoint > 55);
+
+        StageHandler.timerCheckPoint = 0.5f;
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.GAMEOVER_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 8);
+        host.Click("buttonMenu");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.MAIN_STATE, 8);
+        Settle();
+        Assert.True(Shows("control buttonStart: button_start_512"));
+        Assert.True(Logged("play HomeTownProud325"));
+    }
+
+    [Fact]
+    public void PauseButtonEscapeOrSuspendPauseAndResumeContinues()
+    {
+        ToStage(() => RotationHandler.DELTA_ENERGY = 0);
+        host.Click("buttonPause");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(On("buttonResume") && On("buttonRetry") && On("buttonMenu") && Get<GUIText>("textPause").enabled);
+        float timer = StageHandler.timerCheckPoint;
+        host.Wait(1);
+        Assert.Equal(timer, StageHandler.timerCheckPoint);
+        host.Click("frameInGame");
+        Assert.True(Get<GUIText>("textStatTraveledMeters").enabled);
+        host.Click("frameInGame");
+        Assert.False(Get<GUIText>("textStatTraveledMeters").enabled);
+        host.Click("buttonResume");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        host.Wait(0.5f);
+        Assert.True(StageHandler.timerCheckPoint < timer);
+
+        host.Run("key Escape");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        host.Click("buttonResume");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        host.Run("suspend");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE, 1);
+    }
+
+    [Fact]
+    public void PassingTheLastBlockClearsTheStageStoresProgressAndNextPlaysTheNextStage()
+    {
+        ToStage(() => { StageHandler.MAX_STAGE_1_LENGHT = 10; StageHandler.MAX_STAGE_2_LENGHT = 10; RotationHandler.DELTA_ENERGY = 0; });
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
+        Assert.True(Logged("sound comet_victory_fanfare"));
+        Assert.True(Get<GUIText>("textStageClear").enabled && On("buttonNextStage"));
+        Assert.Equal(2, PlayerPrefs.GetInt("stage1-unlock"));
+        Assert.Equal(1, PlayerPrefs.GetInt("stage2-unlock"));
+        Assert.Equal(new[] { LoopHandler.playTimeMinutesList[0], LoopHandler.playTimeSecondsList[0] },
+                     new[] { PlayerPrefs.GetInt("stage1-minutes"), PlayerPrefs.GetInt("stage1-seconds") });
+        Assert.True(PlayerPrefs.GetInt("stage1-seconds") > 0);
+
+        host.Click("buttonNextStage");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        Assert.Equal(2, StageHandler.currentStage);
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
+        Assert.Equal(2, PlayerPrefs.GetInt("stage2-unlock"));
+        Assert.False(StageHandler.isGameComplete);
+    }
+}
