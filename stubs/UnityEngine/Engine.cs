@@ -34,6 +34,7 @@ namespace UnityEngine
             objects.Clear(); assets.Clear(); toDestroy.Clear(); overlapping.Clear(); ids.Clear();
             pendingLevel = -1; live = false; HasQuit = false; Frame = 0;
             Time.timeScale = 1f;
+            PlayerPrefs.Reload();
             Random.rng = new System.Random(seed);
             Input.keysDown.Clear(); Input.axes.Clear(); Input.touches = new Touch[0];
             Input.mouseDown = Input.mouseHeld = false; Input.acceleration = new Vector3(0, 0, -1);

@@ -94,6 +94,7 @@ namespace UnityEngine
             }
         }
 
+        internal static void Reload() { values = null; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { int v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value)
@@ -160,6 +161,7 @@ namespace UnityEngine
             this.className = className;
             Engine.Log("java new " + className + Engine.Args(args));
         }
+        internal AndroidJavaObject(string className, bool quiet) { this.className = className; }
         public void Call(string methodName, params object[] args)
         {
             Engine.Log("java " + className + "." + methodName + Engine.Args(args));
@@ -169,10 +171,11 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) : base(className, true) { }
         public T GetStatic<T>(string fieldName)
         {
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
+            Engine.Log("java get " + className + "." + fieldName);
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName, true);
             return default(T);
         }
     }

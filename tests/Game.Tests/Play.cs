@@ -20,18 +20,19 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>Starts and plays through the splash to the main menu, ready for input.</summary>
-    protected Host ToMenu(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool online = true)
+    protected Host ToMenu(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool online = true, Action setup = null)
     {
         Start(platform, online: online);
+        if (setup != null) setup();
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.MAIN_STATE, 20);
         Settle();
         return host;
     }
 
     /// <summary>Plays stage 1 from stage select until the comet is live and the HUD is in place.</summary>
-    protected void ToStage(Action setup = null)
+    protected void ToStage(Action setup = null, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
     {
-        ToMenu();
+        ToMenu(platform);
         if (setup != null) setup();
         Go("buttonStart");
         host.Click("buttonPlay");
