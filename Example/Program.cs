@@ -17,6 +17,7 @@ while (!host.Quit && (line = Console.ReadLine()) != null)
 {
     Console.WriteLine("> " + line);
     int before = host.Events.Count;
-    host.Run(line);
+    try { host.Run(line); }
+    catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
     if (line.Trim() == "show") for (int i = before; i < host.Events.Count; i++) Console.WriteLine("  " + host.Events[i]);
 }

@@ -27,11 +27,13 @@ namespace UnityEngine
         /// <summary>Called on Application.LoadLevel, after the old scene is gone: the host builds the level.</summary>
         public static Action<int> LevelLoader;
         public static bool HasQuit { get; private set; }
+        /// <summary>The scripts' exceptions of this run.</summary>
+        public static readonly List<string> Errors = new List<string>();
         public static int Frame { get; private set; }
 
         public static void Reset(int seed = 1)
         {
-            objects.Clear(); assets.Clear(); toDestroy.Clear(); overlapping.Clear(); ids.Clear();
+            objects.Clear(); assets.Clear(); Errors.Clear(); toDestroy.Clear(); overlapping.Clear(); ids.Clear();
             pendingLevel = -1; live = false; HasQuit = false; Frame = 0;
             Time.timeScale = 1f;
             PlayerPrefs.Reload();
@@ -164,8 +166,14 @@ namespace UnityEngine
             var m = Find(c.GetType(), name);
             if (m == null) return;
             var ps = m.GetParameters();
+            // As in the engine, a script's exception is logged and the frame goes on.
             try { m.Invoke(c, ps.Length == 0 ? null : args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            catch (TargetInvocationException e)
+            {
+                string error = "exception in " + c.GetType().Name + "." + name + ": " + e.InnerException;
+                Errors.Add(error);
+                Log(error.Split('\n')[0]);
+            }
         }
         internal static void Send(GameObject go, string name, object[] args)
         {

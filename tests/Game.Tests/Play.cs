@@ -12,7 +12,11 @@ public abstract class Play : IDisposable
 
     protected Play() { Engine.PrefsPath = prefs; Host.FreshProcess(); }
 
-    public void Dispose() { File.Delete(prefs); }
+    public void Dispose()
+    {
+        File.Delete(prefs);
+        Assert.Empty(Engine.Errors);
+    }
 
     protected Host Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, int width = 960, int height = 640, bool online = true)
     {
