@@ -118,6 +118,7 @@ public class PlatformTests : Play
         host.Run("resume");
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
         Assert.True(LoopHandler.gameInPause);
+        Assert.Equal("banner shown", host.Events.Last(e => e.StartsWith("banner")));
     }
 
     [Fact]

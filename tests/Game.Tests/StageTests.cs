@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -101,5 +102,20 @@ public class StageTests : Play
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
         Assert.Equal(2, PlayerPrefs.GetInt("stage2-unlock"));
         Assert.False(StageHandler.isGameComplete);
+    }
+
+    [Fact]
+    public void ClearingTheLastStageMarksTheGameCompleteWithNoNextStage()
+    {
+        File.WriteAllLines(prefs, new[] { "content_2_unlock.all.stages=1", "stage18-unlock=1" });
+        ToMenu(setup: () => { StageHandler.MAX_STAGE_18_LENGHT = 10; RotationHandler.DELTA_ENERGY = 0; });
+        Go("buttonStart");
+        for (int i = 0; i < 17; i++) host.Click("buttonArrowRight");
+        host.Click("buttonPlay");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 40);
+        Assert.Equal(18, StageHandler.currentStage);
+        Assert.True(StageHandler.isGameComplete);
+        Assert.False(On("buttonNextStage"));
+        Assert.Equal(2, PlayerPrefs.GetInt("stage18-unlock"));
     }
 }
