@@ -54,11 +54,12 @@ public static class Scene
                                   "AdMobAndroidManager", "EtceteraAndroidManager", "FacebookAndroidManager", "TwitterAndroidManager" })
             Obj(m, 0, 0, 0);
 
-        // player: a comet in the camera's space, tagged as the elements compare it
+        // player: a comet in the camera's space, tagged as the elements compare it: the body, and its
+        // bound as the aura
         var player = Obj("Player", -3, 0, 5, cam.transform);
-        Engine.SetTag(player, StageHandler.COMET_TAG);
+        Engine.SetTag(player, StageHandler.COMET_AURA_TAG);
         var ph = With<PlayerHandler>(player);
-        ph.playerBound = With<SphereCollider>(player);
+        Engine.SetTrigger(ph.playerBound = With<SphereCollider>(player), true);
         var rot = Obj("Rotation", 0, 0, 0, player.transform);
         Engine.SetTag(rot, StageHandler.COMET_TAG);
         var rh = With<RotationHandler>(rot);
