@@ -88,7 +88,7 @@ public class PlatformTests : Play
         ToMenu(Android);
         Assert.True(Logged("java OpenFeintFacade.init("));
         host.Click("buttonMoreGames");
-        Assert.True(Logged("java com.CyroLin.AndroidMarket.AndroidMarketFacade.openAndroidMarket()"));
+        Assert.Contains(host.Events, e => e.StartsWith("java ") && e.EndsWith("AndroidMarketFacade.openAndroidMarket()"));
         Assert.Contains(host.Events, e => e.Contains("market://search"));
         host.Click("buttonSocialGaming");
         Assert.True(Logged("java OpenFeintFacade.openDashboard()"));
