@@ -132,7 +132,7 @@ public static class AdMobAndroidManager
 }
 
 // ---- Game Center ---------------------------------------------------------------------------------
-public enum GameCenterLeaderboardTimeScope { Today, Week, AllTime }
+public enum GameCenterLeaderboardTimeScope { Today }
 
 public class GameCenterAchievement
 {

@@ -29,12 +29,11 @@ namespace UnityEngine
         public static bool HasQuit { get; private set; }
         /// <summary>The scripts' exceptions of this run.</summary>
         public static readonly List<string> Errors = new List<string>();
-        public static int Frame { get; private set; }
 
         public static void Reset(int seed = 1)
         {
             objects.Clear(); assets.Clear(); Errors.Clear(); toDestroy.Clear(); overlapping.Clear(); ids.Clear();
-            pendingLevel = -1; live = false; HasQuit = false; Frame = 0;
+            pendingLevel = -1; live = false; HasQuit = false;
             Time.timeScale = 1f;
             PlayerPrefs.Reload();
             Random.rng = new System.Random(seed);
@@ -51,16 +50,11 @@ namespace UnityEngine
         }
         public static T Add<T>(GameObject go) where T : Component { return (T)go.AddComponent(typeof(T)); }
         public static void SetTag(GameObject go, string tag) { go.tag = tag; }
-        public static string Tag(GameObject go) { return go.tag; }
         public static void SetTrigger(Collider c, bool trigger) { c.isTrigger = trigger; }
         public static void SetSize(BoxCollider c, Vector3 size) { c.boxSize = size; }
         public static string Name(Object o) { return (object)o == null ? "null" : o.name; }
-        public static void SetName(Object o, string name) { o.name = name; }
-        public static GameObject Parent(GameObject go) { var p = go.transform.p; return p == null ? null : p.go; }
-        public static IEnumerable<GameObject> Children(GameObject go) { return go.transform.children.Select(t => t.go).ToList(); }
         public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed).ToList(); } }
         public static IEnumerable<Component> Components(GameObject go) { return go.components.Where(c => !c.destroyed).ToList(); }
-        public static Quaternion Euler(float x, float y, float z) { return Quaternion.Euler(new Vector3(x, y, z)); }
         public static Vector3 WorldToViewport(Vector3 world) { var cam = Camera.main; return cam == null ? Vector3.zero : cam.WorldToViewport(world); }
 
         /// <summary>Makes an object an asset under a path for Resources.Load: it leaves the scene.</summary>
@@ -104,7 +98,6 @@ namespace UnityEngine
         public static void Step()
         {
             if (!live) Start();
-            Frame++;
             Physics();
             foreach (var b in Live<MonoBehaviour>())
                 if (b.awoken && !b.started && b.enabled) { b.started = true; Call(b, "Start", null); }

@@ -257,7 +257,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
@@ -265,10 +265,8 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public bool detectCollisions { get; set; } = true;
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            velocity = velocity + (mode == ForceMode.Impulse ? force : force * Time.deltaTime);
-        }
+        // An impulse on a body of mass 1 changes its velocity by the force.
+        public void AddForce(Vector3 force, ForceMode mode) { velocity = velocity + force; }
         public void Sleep() { velocity = Vector3.zero; }
     }
 

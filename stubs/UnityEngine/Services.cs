@@ -14,8 +14,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Escape }
+    public enum TouchPhase { Began, Stationary, Ended }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {
@@ -51,7 +51,7 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
