@@ -240,12 +240,11 @@ namespace UnityEngine
         }
         static bool InView(Camera cam, Transform t)
         {
-            Vector3 v = Quaternion.Inverse(cam.transform.rotation) * (t.position - cam.transform.position);
+            Vector3 v = cam.ToCameraSpace(t.position);
             Vector3 e = UnityEngine.Physics.Abs(Vector3.Scale(t.lossyScale, new Vector3(0.5f, 0.5f, 0.5f)));
             if (v.z + e.z <= 0.3f || v.z - e.z > 1000f) return false;
-            float tan = (float)Math.Tan(cam.fieldOfView * Mathf.Deg2Rad / 2), z = Math.Max(v.z, 0.3f);
-            float aspect = (float)Screen.width / Screen.height;
-            return Math.Abs(v.x) <= z * tan * aspect + e.x && Math.Abs(v.y) <= z * tan + e.y;
+            Vector2 half = cam.HalfView(Math.Max(v.z, 0.3f));
+            return Math.Abs(v.x) <= half.x + e.x && Math.Abs(v.y) <= half.y + e.y;
         }
 
         // ---- creating and destroying ---------------------------------------------------------------
@@ -267,7 +266,6 @@ namespace UnityEngine
                     go.transform.p = null;
                     Kill(go);
                 }
-                else if (o is Component) o.destroyed = true;
                 else o.destroyed = true;
             }
             if (pendingLevel >= 0)

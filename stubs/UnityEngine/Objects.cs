@@ -288,21 +288,28 @@ namespace UnityEngine
         // Perspective camera looking along its forward axis (+z), field of view 60, the screen's aspect.
         public Ray ScreenPointToRay(Vector3 position)
         {
-            float tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-            float aspect = (float)Screen.width / Screen.height;
+            Vector2 half = HalfView(1);
             float nx = (position.x / Screen.width) * 2 - 1, ny = (position.y / Screen.height) * 2 - 1;
-            Vector3 dir = new Vector3(nx * tan * aspect, ny * tan, 1);
-            return new Ray(transform.position, transform.rotation * dir);
+            return new Ray(transform.position, transform.rotation * new Vector3(nx * half.x, ny * half.y, 1));
         }
+
+        // Half the width and height that the camera sees at a depth.
+        internal Vector2 HalfView(float depth)
+        {
+            float tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+            return new Vector2(depth * tan * Screen.width / Screen.height, depth * tan);
+        }
+
+        // A world point in the camera's space (x right, y up, z depth).
+        internal Vector3 ToCameraSpace(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
 
         // Where a world point lands on the screen as (0..1, 0..1, depth); depth <= 0 is behind.
         internal Vector3 WorldToViewport(Vector3 world)
         {
-            Vector3 v = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-            float tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-            float aspect = (float)Screen.width / Screen.height;
+            Vector3 v = ToCameraSpace(world);
             if (v.z <= 0.0001f) return new Vector3(0, 0, v.z);
-            return new Vector3(0.5f + v.x / (v.z * tan * aspect) / 2, 0.5f + v.y / (v.z * tan) / 2, v.z);
+            Vector2 half = HalfView(v.z);
+            return new Vector3(0.5f + v.x / half.x / 2, 0.5f + v.y / half.y / 2, v.z);
         }
     }
 
