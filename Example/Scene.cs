@@ -165,8 +165,18 @@ public static class Scene
     {
         var go = Obj(name, 0, 0, 0);
         With<MeshRenderer>(go);
+        if (name.Contains("Particle")) Effect(go);
         Engine.Register("Prefabs/" + name, go);
         return go.transform;
+    }
+
+    /// <summary>Makes the object a particle effect as the engine's asset is: a one-shot burst whose copy leaves by itself.</summary>
+    public static void Effect(GameObject go)
+    {
+        var emitter = With<ParticleEmitter>(go);
+        emitter.emit = emitter.oneShot = true;
+        emitter.maxEnergy = 1;
+        With<ParticleAnimator>(go).autodestruct = true;
     }
 
     // Where the controls that no script places stand (desktop keeps the scene positions of the

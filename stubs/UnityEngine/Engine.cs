@@ -94,7 +94,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) if (go.transform.p == null) Awaken(go, true);
         }
 
-        /// <summary>One frame of 1/60 s: physics and triggers, Start, Update, visibility, destroys.</summary>
+        /// <summary>One frame of 1/60 s: physics and triggers, Start, Update, particles, visibility, destroys.</summary>
         public static void Step()
         {
             if (!live) Start();
@@ -107,6 +107,7 @@ namespace UnityEngine
                     if (!b.started) { b.started = true; Call(b, "Start", null); }
                     Call(b, "Update", null);
                 }
+            Particles();
             Visibility();
             EndOfFrame();
             Input.keysDown.Clear();
@@ -216,6 +217,17 @@ namespace UnityEngine
                 if (a == null || b == null) continue;
                 Send(a.go, "OnTriggerEnter", new object[] { b });
                 if (b != null && a != null) Send(b.go, "OnTriggerEnter", new object[] { a });
+            }
+        }
+        static void Particles()
+        {
+            foreach (var pe in Live<ParticleEmitter>())
+                if (pe.emit && !(pe.oneShot && pe.sinceEmitted >= 0)) pe.sinceEmitted = 0;
+                else if (pe.sinceEmitted >= 0) pe.sinceEmitted += Time.deltaTime;
+            foreach (var pa in Live<ParticleAnimator>())
+            {
+                var pe = pa.GetComponent<ParticleEmitter>();
+                if (pa.autodestruct && pe != null && pe.sinceEmitted >= pe.maxEnergy) Destroy(pa.go);
             }
         }
         static bool Detects(Collider c) { var rb = c.go.GetComponent(typeof(Rigidbody)) as Rigidbody; return rb == null || rb.detectCollisions; }

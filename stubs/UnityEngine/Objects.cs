@@ -217,7 +217,17 @@ namespace UnityEngine
         Mesh m;
         public Mesh mesh { get { return m ?? (m = new Mesh { vertices = new Vector3[0] }); } }
     }
-    public class ParticleEmitter : Component { public bool emit { get; set; } }
+    // Legacy particles, not drawn: an emitter sends out particles while emit is on (a one-shot one
+    // once, all at a time), and they live up to maxEnergy seconds. An animator with autodestruct
+    // destroys its object once its emitter has emitted and no particle is left.
+    public class ParticleEmitter : Component
+    {
+        public bool emit { get; set; }
+        public bool oneShot { get; set; }
+        public float maxEnergy { get; set; }
+        internal float sinceEmitted = -1f; // below 0 until the first emission
+    }
+    public class ParticleAnimator : Component { public bool autodestruct { get; set; } }
 
     public class Collider : Component
     {

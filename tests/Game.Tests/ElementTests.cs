@@ -10,7 +10,7 @@ public class ElementTests : Play
     static int Sounds(Host h, string name) { return h.Events.Count(e => e == "sound " + name); }
 
     /// <summary>An element prefab: its script, tag, renderer and collider, its public parts filled in.</summary>
-    static GameObject Element<T>(string tag, float x, Action<T> set = null) where T : MonoBehaviour
+    internal static GameObject Element<T>(string tag, float x, Action<T> set = null) where T : MonoBehaviour
     {
         var go = Engine.Create(typeof(T).Name);
         go.transform.localPosition = new Vector3(x, 0, 0);
@@ -27,6 +27,7 @@ public class ElementTests : Play
             else if (f.FieldType == typeof(Transform) && f.Name.EndsWith("Prefab"))
             {
                 var prefab = Engine.Create(f.Name);
+                Scene.Effect(prefab);
                 Engine.Register("Tests/" + f.Name, prefab);
                 f.SetValue(script, prefab.transform);
             }
@@ -42,22 +43,28 @@ public class ElementTests : Play
         return go;
     }
 
-    /// <summary>Plays stage 1 built of one block holding the given elements (x is where each stands).</summary>
+    /// <summary>Builds the given stage of one block holding the given elements (x is where each stands).</summary>
+    internal static void Build(int stage, params Func<GameObject>[] elements)
+    {
+        var block = Scene.Block(40);
+        foreach (var make in elements)
+        {
+            var e = make();
+            var x = e.transform.localPosition.x;
+            e.transform.parent = block.transform;
+            e.transform.localPosition = new Vector3(x - 34, 0, 0);
+        }
+        for (int b = 0; b < 15; b++) Engine.Register(string.Format("Prefabs/Stages/Stage{0:00}/block{1:00}", stage, b), block);
+    }
+
+    /// <summary>Plays stage 1 built of one block holding the given elements.</summary>
     void PlayBlock(params Func<GameObject>[] elements)
     {
         ToStage(() =>
         {
             RotationHandler.DELTA_ENERGY = 0;
             StageHandler.MAX_STAGE_1_LENGHT = 10;
-            var block = Scene.Block(40);
-            foreach (var make in elements)
-            {
-                var e = make();
-                var x = e.transform.localPosition.x;
-                e.transform.parent = block.transform;
-                e.transform.localPosition = new Vector3(x - 34, 0, 0);
-            }
-            for (int b = 0; b < 15; b++) Engine.Register(string.Format("Prefabs/Stages/Stage01/block{0:00}", b), block);
+            Build(1, elements);
         });
     }
 

@@ -84,10 +84,16 @@ public class StageTests : Play
     }
 
     [Fact]
-    public void PassingTheLastBlockClearsTheStageStoresProgressAndNextPlaysTheNextStage()
+    public void PassingTheLastBlockClearsTheStageStoresProgressAndNextOrRetryPlaysTheNextStage()
     {
-        ToStage(() => { StageHandler.MAX_STAGE_1_LENGHT = 10; StageHandler.MAX_STAGE_2_LENGHT = 10; RotationHandler.DELTA_ENERGY = 0; });
+        // Each stage's block holds an energy that the comet eats, leaving its sparkle under the block.
+        ToStage(() =>
+        {
+            StageHandler.MAX_STAGE_1_LENGHT = 10; StageHandler.MAX_STAGE_2_LENGHT = 10; RotationHandler.DELTA_ENERGY = 0;
+            for (int stage = 1; stage <= 2; stage++) ElementTests.Build(stage, () => ElementTests.Element<EnergyHandler>("energy", 7));
+        });
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
+        Assert.Equal(1, ScoreHandler.maxEnergy);
         Assert.True(Logged("sound comet_victory_fanfare"));
         Assert.True(Get<GUIText>("textStageClear").enabled && On("buttonNextStage"));
         Assert.Equal(2, PlayerPrefs.GetInt("stage1-unlock"));
@@ -99,9 +105,15 @@ public class StageTests : Play
         host.Click("buttonNextStage");
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
         Assert.Equal(2, StageHandler.currentStage);
+        Assert.Equal("00:59", Text("textCheckPointTimer"));
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
         Assert.Equal(2, PlayerPrefs.GetInt("stage2-unlock"));
         Assert.False(StageHandler.isGameComplete);
+
+        host.Click("buttonRetry");
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        Assert.Equal(2, StageHandler.currentStage);
+        Assert.Equal("00:59", Text("textCheckPointTimer"));
     }
 
     [Fact]
