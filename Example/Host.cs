@@ -99,7 +99,6 @@ public class Host
         foreach (var go in Engine.Objects)
             foreach (var c in Engine.Components(go))
             {
-                var text = c as TextMesh;
                 var gui = c as GUIText;
                 var r = c as Renderer;
                 if (gui != null && gui.enabled && go.active) shown.Add("text " + Engine.Name(go) + ": " + gui.text);

@@ -50,8 +50,8 @@ public static class IABAndroid
     }
     public static void purchaseProduct(string productId)
     {
-        PluginHost.Log("billing purchase " + productId + (PluginHost.AnswerPaid ? ": paid" : ": unpaid"));
         bool paid = PluginHost.AnswerPaid;
+        PluginHost.Log("billing purchase " + productId + (paid ? ": paid" : ": unpaid"));
         PluginHost.Later(() => IABAndroidManager.Purchased(productId, paid));
     }
     public static void stopBillingService() { PluginHost.Log("billing stop"); }
