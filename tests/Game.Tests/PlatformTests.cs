@@ -19,9 +19,9 @@ public class PlatformTests : Play
         host.Wait(0.3f);
         Assert.True(comet.localPosition.y > y + 0.5f);
         host.Click("buttonPause");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.PAUSE_STATE, 3);
         host.Click("buttonResume");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.INGAME_STATE, 3);
         y = comet.localPosition.y;
         host.Wait(0.3f);
         Assert.Equal(y, comet.localPosition.y, 2);
@@ -116,7 +116,7 @@ public class PlatformTests : Play
         ToStage(() => RotationHandler.DELTA_ENERGY = 0, Android);
         host.Run("suspend");
         host.Run("resume");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.PAUSE_STATE, 3);
         Assert.True(LoopHandler.gameInPause);
         Assert.Equal("banner shown", host.Events.Last(e => e.StartsWith("banner")));
     }
@@ -140,7 +140,7 @@ public class PlatformTests : Play
         Assert.Single(host.Events, e => e == "game center achievement energy_eater_novice");
 
         PluginHost.ScoresFail = true;
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.GAMEOVER_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 15);
+        WaitForScreen(LoopHandler.GAMEOVER_STATE, 15);
         host.Frame();
         var post = host.Events.Single(e => e.StartsWith("game center score"));
         Assert.EndsWith("to stage01: failed", post);

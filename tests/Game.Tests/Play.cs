@@ -52,6 +52,12 @@ public abstract class Play : IDisposable
         Assert.True(condition(), "still waiting after " + seconds + " s");
     }
 
+    /// <summary>Waits until the game is on the given screen and reads its input.</summary>
+    protected void WaitForScreen(int state, float seconds)
+    {
+        WaitFor(() => LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, seconds);
+    }
+
     /// <summary>Clicks the named control and lets the camera move finish.</summary>
     protected void Go(string button)
     {

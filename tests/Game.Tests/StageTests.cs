@@ -33,7 +33,7 @@ public class StageTests : Play
         StageHandler.timerCheckPoint = 1.5f;
         WaitFor(() => Get<GUIText>("textTimeOut").enabled, 3);
         Assert.Equal("00:00", Text("textCheckPointTimer"));
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.GAMEOVER_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 8);
+        WaitForScreen(LoopHandler.GAMEOVER_STATE, 8);
         Assert.True(Logged("sound game_over"));
         Assert.True(Get<GUIText>("textGameOver").enabled);
         Assert.StartsWith("score= ", Text("textStatTotalScore"));
@@ -47,7 +47,7 @@ public class StageTests : Play
         Assert.True(StageHandler.timerCheckPoint > 55);
 
         StageHandler.timerCheckPoint = 0.5f;
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.GAMEOVER_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 8);
+        WaitForScreen(LoopHandler.GAMEOVER_STATE, 8);
         host.Click("buttonMenu");
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.MAIN_STATE, 8);
         Settle();
@@ -60,7 +60,7 @@ public class StageTests : Play
     {
         ToStage(() => RotationHandler.DELTA_ENERGY = 0);
         host.Click("buttonPause");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.PAUSE_STATE, 3);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(On("buttonResume") && On("buttonRetry") && On("buttonMenu") && Get<GUIText>("textPause").enabled);
         float timer = StageHandler.timerCheckPoint;
@@ -71,14 +71,14 @@ public class StageTests : Play
         host.Click("frameInGame");
         Assert.False(Get<GUIText>("textStatTraveledMeters").enabled);
         host.Click("buttonResume");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.INGAME_STATE, 3);
         host.Wait(0.5f);
         Assert.True(StageHandler.timerCheckPoint < timer);
 
         host.Run("key Escape");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.PAUSE_STATE, 3);
         host.Click("buttonResume");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 3);
+        WaitForScreen(LoopHandler.INGAME_STATE, 3);
         host.Run("suspend");
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.PAUSE_STATE, 1);
     }
@@ -92,7 +92,7 @@ public class StageTests : Play
             StageHandler.MAX_STAGE_1_LENGHT = 10; StageHandler.MAX_STAGE_2_LENGHT = 10; RotationHandler.DELTA_ENERGY = 0;
             for (int stage = 1; stage <= 2; stage++) ElementTests.Build(stage, () => ElementTests.Element<EnergyHandler>("energy", 7));
         });
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
+        WaitForScreen(LoopHandler.STAGECLEAR_STATE, 30);
         Assert.Equal(1, ScoreHandler.maxEnergy);
         Assert.True(Logged("sound comet_victory_fanfare"));
         Assert.True(Get<GUIText>("textStageClear").enabled && On("buttonNextStage"));
@@ -106,7 +106,7 @@ public class StageTests : Play
         WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
         Assert.Equal(2, StageHandler.currentStage);
         Assert.Equal("00:59", Text("textCheckPointTimer"));
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 30);
+        WaitForScreen(LoopHandler.STAGECLEAR_STATE, 30);
         Assert.Equal(2, PlayerPrefs.GetInt("stage2-unlock"));
         Assert.False(StageHandler.isGameComplete);
 
@@ -124,7 +124,7 @@ public class StageTests : Play
         Go("buttonStart");
         for (int i = 0; i < 17; i++) host.Click("buttonArrowRight");
         host.Click("buttonPlay");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.STAGECLEAR_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, 40);
+        WaitForScreen(LoopHandler.STAGECLEAR_STATE, 40);
         Assert.Equal(18, StageHandler.currentStage);
         Assert.True(StageHandler.isGameComplete);
         Assert.False(On("buttonNextStage"));
