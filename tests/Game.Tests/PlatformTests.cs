@@ -130,7 +130,7 @@ public class PlatformTests : Play
         Assert.True(Logged("game center leaderboards"));
         Go("buttonStart");
         host.Click("buttonPlay");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        WaitForPlay();
         SocialGaming.totalEnergy = 500;
         WaitFor(() => Get<GUIText>("textCurrentUnlockedAchievement").enabled, 1);
         Assert.Equal("energy eater novice", Get<GUIText>("textCurrentUnlockedAchievement").text);

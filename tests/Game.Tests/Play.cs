@@ -58,6 +58,12 @@ public abstract class Play : IDisposable
         WaitFor(() => LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE, seconds);
     }
 
+    /// <summary>Waits until a stage plays with the comet live.</summary>
+    protected void WaitForPlay()
+    {
+        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+    }
+
     /// <summary>Clicks the named control and lets the camera move finish.</summary>
     protected void Go(string button)
     {

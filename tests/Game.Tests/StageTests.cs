@@ -43,7 +43,7 @@ public class StageTests : Play
         Assert.True(Get<GUIText>("textStatBurnedBirdCount").enabled && !Get<GUIText>("textStatTotalScore").enabled);
 
         host.Click("buttonRetry");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        WaitForPlay();
         Assert.True(StageHandler.timerCheckPoint > 55);
 
         StageHandler.timerCheckPoint = 0.5f;
@@ -103,7 +103,7 @@ public class StageTests : Play
         Assert.True(PlayerPrefs.GetInt("stage1-seconds") > 0);
 
         host.Click("buttonNextStage");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        WaitForPlay();
         Assert.Equal(2, StageHandler.currentStage);
         Assert.Equal("00:59", Text("textCheckPointTimer"));
         WaitForScreen(LoopHandler.STAGECLEAR_STATE, 30);
@@ -111,7 +111,7 @@ public class StageTests : Play
         Assert.False(StageHandler.isGameComplete);
 
         host.Click("buttonRetry");
-        WaitFor(() => LoopHandler.loopMainState == LoopHandler.INGAME_STATE && PlayerHandler.state == PlayerHandler.LIVE, 10);
+        WaitForPlay();
         Assert.Equal(2, StageHandler.currentStage);
         Assert.Equal("00:59", Text("textCheckPointTimer"));
     }
