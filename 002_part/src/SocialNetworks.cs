@@ -304,12 +304,15 @@ public static void LoginDidSucceedEvent( string username )
    {
         if (sn == TWITTER)
         {
-               // Logout is sent only from CONNECTED. The cached state is not changed here and
-               // stays CONNECTED until a callback or IsUserLoggedIn updates it.
+               // Logout is sent only from CONNECTED, and the cached state drops to DISCONNECTED
+               // with it, so LogIn can show the dialog again.
                if (twitterState == CONNECTED)
                {
                if(LoopHandler.devicePlatform==LoopHandler.PLATFORM_ANDROID)
+               {
                   TwitterAndroid.logout();
+                  twitterState = DISCONNECTED;
+               }
                else if(LoopHandler.devicePlatform==LoopHandler.PLATFORM_IOS)
                {
                // Not implemented
@@ -320,7 +323,10 @@ public static void LoginDidSucceedEvent( string username )
                if (facebookState == CONNECTED)
                {
                if(LoopHandler.devicePlatform==LoopHandler.PLATFORM_ANDROID)
+               {
                   FacebookAndroid.logout ();
+                  facebookState = DISCONNECTED;
+               }
                else if(LoopHandler.devicePlatform==LoopHandler.PLATFORM_IOS)
                {
                // Not implemented

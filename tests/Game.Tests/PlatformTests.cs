@@ -100,6 +100,12 @@ public class PlatformTests : Play
         host.Click("buttonSocialFacebook");
         host.Wait(0.2f);
         Assert.True(Logged("facebook login") && Logged("facebook post "));
+        SocialNetworks.LogOut(SocialNetworks.TWITTER);
+        SocialNetworks.LogOut(SocialNetworks.FACEBOOK);
+        host.Click("buttonSocialTwitter");
+        host.Click("buttonSocialFacebook");
+        Assert.Equal(2, host.Events.Count(e => e == "twitter login"));
+        Assert.Equal(2, host.Events.Count(e => e == "facebook login"));
         Go("buttonStart");
         Assert.True(Logged("review prompt"));
 
