@@ -81,7 +81,8 @@ public class SolarRingHandler : MonoBehaviour {
 	}
 	
 	public	virtual	void 						OnBecameVisible() {
-		if(!isVisible){
+		// Only a ring never seen is set up; one cleared after leaving the screen stays cleared.
+		if(!isVisible && state == NONE){
 			Init();
 		}
 	}
