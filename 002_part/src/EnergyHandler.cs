@@ -197,7 +197,8 @@ public class EnergyHandler : MonoBehaviour {
 				energyTransform.position = energyTransform.position + Vector3.up * dirVector.y * escapeAcc * fT * 2.0f;
 				if(escapeAcc <= 0) {
 					escapeAcc = 2.0f;
-					enabled = false;
+					// A type 02 orb keeps Update on to go back to its slide.
+					enabled = (eType == EnergyHandler.ENERGY_TYPE_02);
 					needEscapeEffect = false;
 					energyRenderer.material.mainTexture = normalFrameTex;
 				}

@@ -161,7 +161,7 @@ public class ExtraHandler : MonoBehaviour
 			if (eType == EXT_NEG_ENERGY)
 			{
 				angleRot += dt*8;
-				if (angleRot >= 360) angleRot = 0;
+				if (angleRot >= 2 * Mathf.PI) angleRot = 0;
 				
 				// Rocks the sprite between -8 and +8 degrees on z.
 				float a = Mathf.Cos (angleRot) * 8;
@@ -585,7 +585,7 @@ public class ExtraHandler : MonoBehaviour
 			else if (other.CompareTag (StageHandler.COMET_AURA_TAG))
 			{
 				if (eType == EXT_NEG_ENERGY)
-					if (RotationHandler.subState == RotationHandler.MAGNETIZE || RotationHandler.subState == RotationHandler.SUPERNOVA || RotationHandler.subState == RotationHandler.END_SUPERNOVA && !needEscapeEffect)
+					if ((RotationHandler.subState == RotationHandler.MAGNETIZE || RotationHandler.subState == RotationHandler.SUPERNOVA || RotationHandler.subState == RotationHandler.END_SUPERNOVA) && !needEscapeEffect)
 					{
 						needEscapeEffect = true;
 						dirVector = extraTransform.position - other.transform.position;

@@ -47,7 +47,7 @@ public class OnStageTextHandler : MonoBehaviour
     {
       // Grows 0.7 units per second, so going from 0.05 to 1 takes about 1.36 s.
       float dt = Time.deltaTime * 0.7f;
-      textTransform.localScale += new Vector3(dt, dt, 1.0f);
+      textTransform.localScale += new Vector3(dt, dt, 0.0f);
       if (textTransform.localScale.x >= 1.0f)
       {
         textTransform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
