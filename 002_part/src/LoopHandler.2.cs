@@ -244,7 +244,7 @@ public partial class LoopHandler : MonoBehaviour
 		if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 		{
 			// This sets the sleep timeout for mobile devices only.
-			Screen.sleepTimeout = 1.0f;
+			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			iPhoneKeyboard.autorotateToPortrait = false;
 			iPhoneKeyboard.autorotateToPortraitUpsideDown = false;
 			iPhoneKeyboard.autorotateToLandscapeLeft = true;

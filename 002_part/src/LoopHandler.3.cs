@@ -310,7 +310,7 @@ public partial class LoopHandler : MonoBehaviour
 			{
 #region fade out the blackout
 				// to get from stages back to main
-				if(loopPrevState == PAUSE_STATE || GAMEOVER_STATE != 0 || STAGECLEAR_STATE != 0)
+				if(loopPrevState == PAUSE_STATE || loopPrevState == GAMEOVER_STATE || loopPrevState == STAGECLEAR_STATE)
 				{
 					// This branch is reached on return from a stage. The loading text and in-game
 					// UI are turned off and the menu UI is turned on before the black overlay

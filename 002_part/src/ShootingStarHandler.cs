@@ -120,7 +120,12 @@ public class ShootingStarHandler : MonoBehaviour
 	public virtual void Clear (bool needDestroy)
 	{
 		if (needDestroy)
+		{
+			// The copies of the materials that Init made go with the star.
+			Destroy (shootingStarRenderer.material);
+			Destroy (tr.material);
 			Destroy (this.gameObject);
+		}
 		else state = ShootingStarHandler.DEAD;
 	}
 	
