@@ -12,7 +12,6 @@ public partial class LoopHandler : MonoBehaviour
 	/// </summary>
 	public virtual void  Update()
 	{
-		LoopHandler mp = this;
 		float deltaTime = Time.deltaTime;
 		RaycastHit hit = new RaycastHit ();
 		// All flags start false every frame, so a press is only seen in the frame it is detected.
@@ -167,7 +166,7 @@ public partial class LoopHandler : MonoBehaviour
                     // The logo renderer starts disabled and is enabled below. That makes this
                     // block a once-only setup for the splash: menu assets, camera, music and the
                     // transparent logo.
-                    mp.LoadMenuAssets();
+                    LoadMenuAssets();
 
 					camScript.Init(false);
 					AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
@@ -296,7 +295,7 @@ public partial class LoopHandler : MonoBehaviour
 					loopNewState = NONE;
 					
 					// The title, background, button and store textures that the splash left out
-					mp.LoadMenuAssets();
+					LoadMenuAssets();
 				}
 			}
 		}
@@ -316,7 +315,7 @@ public partial class LoopHandler : MonoBehaviour
 					// UI are turned off and the menu UI is turned on before the black overlay
 					// fades.
 					textLoading.enabled = false;
-					mp.ActivateUI(true, false);
+					ActivateUI(true, false);
 					
 					newColor = bgBlackRenderer.material.color;
 					// At 0.5 alpha per second a full black overlay clears in 2 s.
@@ -743,7 +742,7 @@ public partial class LoopHandler : MonoBehaviour
 					else if(devicePlatform == PLATFORM_DESKTOP)
                     {
                         // Desktop clears the data at once, with no confirmation.
-                        mp.ClearUserData();
+                        ClearUserData();
                     }
 				}
 
@@ -875,11 +874,11 @@ public partial class LoopHandler : MonoBehaviour
 					buttonArrowRightScript.Clear();
 					
 				// Update the padlock and stars and playtime icons accordingly
-				mp.UpdateMenuUIStarsCollected();
-				mp.UpdateMenuUIPlayTime();
+				UpdateMenuUIStarsCollected();
+				UpdateMenuUIPlayTime();
 				// The padlock, stars and play time shown must match currentSnapshot before any
 				// input is read.
-				mp.UpdateMenuUIPadlock();
+				UpdateMenuUIPadlock();
 				
 				// Progression is reported with a 1-based stage number. It is sent only for stages
 				// whose unlock value is 2.
@@ -975,9 +974,9 @@ public partial class LoopHandler : MonoBehaviour
 					eSnapshotRenderer.material.mainTexture = stageSnapTexList[currentSnapshot];
 					
 					// Update the padlock and stars and playtime icons accordingly
-					mp.UpdateMenuUIPadlock();
-					mp.UpdateMenuUIStarsCollected();
-					mp.UpdateMenuUIPlayTime();
+					UpdateMenuUIPadlock();
+					UpdateMenuUIStarsCollected();
+					UpdateMenuUIPlayTime();
 					
 					// Update stage number and world name text
 					textStageNumberTextMesh.text = "Stage-" + (currentSnapshot + 1);
@@ -1044,9 +1043,9 @@ public partial class LoopHandler : MonoBehaviour
 					eSnapshotRenderer.material.mainTexture = stageSnapTexList[currentSnapshot];
 					
 					// Update the padlock and stars and playtime icons accordingly
-					mp.UpdateMenuUIPadlock();
-					mp.UpdateMenuUIStarsCollected();
-					mp.UpdateMenuUIPlayTime();
+					UpdateMenuUIPadlock();
+					UpdateMenuUIStarsCollected();
+					UpdateMenuUIPlayTime();
 					
 					// Update stage number and world name text
 					textStageNumberTextMesh.text = "Stage-" + (currentSnapshot + 1);
@@ -1114,7 +1113,7 @@ public partial class LoopHandler : MonoBehaviour
 						StageHandler.currentStage = currentSnapshot + 1;
 						
 						// Activate respawn camera & stage
-						mp.ActivateUI(false, true);
+						ActivateUI(false, true);
 
 						presentationPlayerScript.Clear (true);
 						
@@ -1143,12 +1142,12 @@ public partial class LoopHandler : MonoBehaviour
 					// The order matters. Menu assets are released and unused assets are unloaded
 					// before game assets load, so both sets are never held at once. The unload is
 					// not awaited here, unlike the splash.
-					mp.UnloadMenuAssets();
+					UnloadMenuAssets();
 					
 					Resources.UnloadUnusedAssets();
 					GC.Collect();
 
-					mp.LoadInGameAssets();
+					LoadInGameAssets();
 				}
 
 				// Returning to the main menu skips the unload and the banner handling; only the
@@ -1814,7 +1813,7 @@ public partial class LoopHandler : MonoBehaviour
 			{
 				// ENTER repeats every frame until ShowInGameSubMenu returns true. Time is frozen
 				// only after that.
-				if(mp.ShowInGameSubMenu())
+				if(ShowInGameSubMenu())
 				{
 					// With timeScale 0, Time.deltaTime is 0, so every fade in this class stalls.
 					// Each way out sets timeScale back to 1 before its EXIT fades.
@@ -1869,7 +1868,7 @@ public partial class LoopHandler : MonoBehaviour
 				}
 				else if(buttonFrameInGame == true)
 				{
-					mp.UpdateInGameUIFrameStats();
+					UpdateInGameUIFrameStats();
 				}
 				
 				// update social services
@@ -1884,7 +1883,7 @@ public partial class LoopHandler : MonoBehaviour
 				// After the submenu hides, a running stage means resume: recalibrate, start timer3
 				// and re-enter the game. Otherwise the black overlay is enabled for the fade
 				// below.
-				if(mp.HideInGameSubMenu())
+				if(HideInGameSubMenu())
 				{
 					// Clearing needPauseState lets the else branch run the fade to black on later
 					// frames.
@@ -1951,12 +1950,12 @@ public partial class LoopHandler : MonoBehaviour
 								// The order matters: game assets are released and unused assets
 								// unloaded before menu assets load, so peak memory holds only one
 								// set.
-								mp.UnloadInGameAssets();
+								UnloadInGameAssets();
 						
 								Resources.UnloadUnusedAssets();
 								GC.Collect();
 
-								mp.LoadMenuAssets();
+								LoadMenuAssets();
 								
 								AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
 								
@@ -1993,7 +1992,7 @@ public partial class LoopHandler : MonoBehaviour
 			if(loopSubState == ENTER_STATE)
 			{
 				// Game over uses the same submenu handshake and time freeze as pause.
-				if(mp.ShowInGameSubMenu())
+				if(ShowInGameSubMenu())
 				{
 					Time.timeScale = 0.0f;
 					
@@ -2033,7 +2032,7 @@ public partial class LoopHandler : MonoBehaviour
 				}
 				else if(buttonFrameInGame == true)
 				{
-					mp.UpdateInGameUIFrameStats();
+					UpdateInGameUIFrameStats();
 				}
 				
 				// update social services
@@ -2047,7 +2046,7 @@ public partial class LoopHandler : MonoBehaviour
 			{
 				// There is no stage to resume after game over, so hiding the submenu always leads
 				// to the black fade.
-				if(mp.HideInGameSubMenu())
+				if(HideInGameSubMenu())
 				{
 					needGameOverState = false;
 					bgBlackRenderer.enabled = true;
@@ -2086,12 +2085,12 @@ public partial class LoopHandler : MonoBehaviour
 								if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 									Screen.sleepTimeout = SleepTimeout.SystemSetting;
 								
-								mp.UnloadInGameAssets();
+								UnloadInGameAssets();
 						
 								Resources.UnloadUnusedAssets();
 								GC.Collect();
 
-								mp.LoadMenuAssets();
+								LoadMenuAssets();
 								
 								AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
 								
@@ -2125,7 +2124,7 @@ public partial class LoopHandler : MonoBehaviour
 			// On Stage Clear State Enter
 			if(loopSubState == ENTER_STATE)
 			{
-				if(mp.ShowInGameSubMenu())
+				if(ShowInGameSubMenu())
 				{
 					Time.timeScale = 0.0f;
 					
@@ -2187,7 +2186,7 @@ public partial class LoopHandler : MonoBehaviour
 				}
 				else if(buttonFrameInGame == true)
 				{
-					mp.UpdateInGameUIFrameStats();
+					UpdateInGameUIFrameStats();
 				}
 				
 				// update social services
@@ -2199,7 +2198,7 @@ public partial class LoopHandler : MonoBehaviour
 			// On Stage Clear State Exit
 			else if(loopSubState == EXIT_STATE)
 			{
-				if(mp.HideInGameSubMenu())
+				if(HideInGameSubMenu())
 				{
 					needStageClearState = false;
 					// isNextStageAvailable is reset so the next stage clear computes it again.
@@ -2238,12 +2237,12 @@ public partial class LoopHandler : MonoBehaviour
 								if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 									Screen.sleepTimeout = SleepTimeout.SystemSetting;
 								
-								mp.UnloadInGameAssets();
+								UnloadInGameAssets();
 						
 								Resources.UnloadUnusedAssets();
 								GC.Collect();
 
-								mp.LoadMenuAssets();
+								LoadMenuAssets();
 								
 								AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
 								

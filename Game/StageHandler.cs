@@ -218,8 +218,8 @@ public class StageHandler : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        playerTransform = ((UnityEngine.Component)(playerScript)).transform;
-        ((UnityEngine.Component)(playerScript)).gameObject.SetActiveRecursively(false);
+        playerTransform = playerScript.transform;
+        playerScript.gameObject.SetActiveRecursively(false);
     }
     /// <summary>
     /// Loads the block prefabs for stage k and the scenery and background textures of its world. k
@@ -696,9 +696,9 @@ public class StageHandler : MonoBehaviour
         worldBgStaticTex = null;
         worldBgParallax1Tex = null;
         worldBgParallax2Tex = null;
-        bgStatic.material.mainTexture = (Texture)null;
-        bgParallax1.material.mainTexture = (Texture)null;
-        bgParallax2.material.mainTexture = (Texture)null;
+        bgStatic.material.mainTexture = null;
+        bgParallax1.material.mainTexture = null;
+        bgParallax2.material.mainTexture = null;
     }
     /// <summary>
     /// Sets up a stage and requires the order below. Stage assets are loaded before LoadLevel
@@ -719,12 +719,12 @@ public class StageHandler : MonoBehaviour
         // prefabs.
         stageForegroundsList = new Transform[6];
         stageForegroundsScripts = new FgElementHandler[6];
-        ((UnityEngine.Behaviour)(this)).enabled = true;
+        enabled = true;
         AudioManager.LoadInGameAssets(currentStage, needAllAssets);
         playerScript.rh.LoadInGameAssets(needAllAssets);
         this.LoadInGameAssets(currentStage);
         if (needAllAssets)
-            ((UnityEngine.Component)(playerScript)).gameObject.SetActiveRecursively(true);
+            playerScript.gameObject.SetActiveRecursively(true);
         playerScript.Init();
         scoreScript.Init();
         this.LoadLevel(currentStage);
@@ -787,48 +787,43 @@ public class StageHandler : MonoBehaviour
                 timerFgGen = 0;
                 // The int overload of Random.Range excludes its upper bound, so the index is 0..5
                 // and matches the six foreground slots.
-                var fgRandIndex = (int)(UnityEngine.Random.Range(0, 6));
+                var fgRandIndex = UnityEngine.Random.Range(0, 6);
                 // If the chosen element is still busy, nothing spawns this interval, because the
                 // timer has already been reset to zero above.
                 if (stageForegroundsScripts[fgRandIndex].eState == FgElementHandler.NONE)
                 {
                     // New scenery appears 15 units to the right of the camera's x.
-                    float newPosXVal = cameraTransform.position.x + 15;
                     var pTmp = stageForegroundsList[fgRandIndex].position;
-                    pTmp.x = newPosXVal;
+                    pTmp.x = cameraTransform.position.x + 15;
                     stageForegroundsList[fgRandIndex].position = pTmp;
 
                     // y is the in-game camera height plus the prefab's own offset, the same rule
                     // LoadLevel uses for the first placement.
-                    float newPosYVal = CameraHandler.INGAME_POS.y + stageForegroundsScripts[fgRandIndex].originalPos.y;
                     var pTmp1 = stageForegroundsList[fgRandIndex].position;
-                    pTmp1.y = newPosYVal;
+                    pTmp1.y = CameraHandler.INGAME_POS.y + stageForegroundsScripts[fgRandIndex].originalPos.y;
                     stageForegroundsList[fgRandIndex].position = pTmp1;
 
                     // Spawned elements use their original z. LoadLevel places them 7 units further
                     // along z at load time.
-                    float newPosZVal = stageForegroundsScripts[fgRandIndex].originalPos.z;
                     var pTmp2 = stageForegroundsList[fgRandIndex].position;
-                    pTmp2.z = newPosZVal;
+                    pTmp2.z = stageForegroundsScripts[fgRandIndex].originalPos.z;
                     stageForegroundsList[fgRandIndex].position = pTmp2;
 
-                    var randVal = (float)(UnityEngine.Random.value);
+                    var randVal = UnityEngine.Random.value;
                     // About 45% of spawns are mirrored horizontally, but only in stages 1–15.
                     // Stages 16–18 always keep the original facing.
                     if (randVal < 0.45f && currentStage < 16)
                     {
-                        float newScaleXVal = -stageForegroundsScripts[fgRandIndex].originalScale.x;
                         var sTmp1 = stageForegroundsList[fgRandIndex].localScale;
-                        sTmp1.x = newScaleXVal;
+                        sTmp1.x = -stageForegroundsScripts[fgRandIndex].originalScale.x;
                         stageForegroundsList[fgRandIndex].localScale = sTmp1;
                     }
                     else
                     {
                         // The original x scale is restored explicitly, so a mirroring from an
                         // earlier spawn does not carry over.
-                        float newScaleXVal = stageForegroundsScripts[fgRandIndex].originalScale.x;
                         var sTmp2 = stageForegroundsList[fgRandIndex].localScale;
-                        sTmp2.x = newScaleXVal;
+                        sTmp2.x = stageForegroundsScripts[fgRandIndex].originalScale.x;
                         stageForegroundsList[fgRandIndex].localScale = sTmp2;
                     }
                 }
@@ -836,7 +831,7 @@ public class StageHandler : MonoBehaviour
             // The stage ends only when four conditions all hold: the player's x has reached the
             // center of the last block, the loop is in its in-game update state, and the last
             // block reports done. Until then no clear state is requested.
-            if (playerTransform.position.x >= stageBlocksList[(int)(((System.Array)(stageBlocksList)).Length - 1)].position.x && LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE && lastBlockScript.IsBlockDone())
+            if (playerTransform.position.x >= stageBlocksList[stageBlocksList.Length - 1].position.x && LoopHandler.loopMainState == LoopHandler.INGAME_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE && lastBlockScript.IsBlockDone())
             {
                 // This flag is set again on every frame while the conditions hold. isGameComplete
                 // is raised only when the finished stage is the last one, STAGES_COUNT.
@@ -851,11 +846,11 @@ public class StageHandler : MonoBehaviour
             {
                 int k;
                 bool objsAreDeactiv = true;
-                for (k = 0; k <= ((System.Array)(stageBlocksList)).Length - 1; k++)
+                for (k = 0; k <= stageBlocksList.Length - 1; k++)
                 {
                     // Unity's == treats a destroyed object as null. Blocks destroyed on an earlier
                     // frame of this pass are skipped rather than touched again.
-                    if (((UnityEngine.Object)(stageBlocksList[k]) == (UnityEngine.Object)(null)))
+                    if (stageBlocksList[k] == null)
                         continue;
                     if (stageBlocksList[k].childCount > 0)
                     {
@@ -867,7 +862,7 @@ public class StageHandler : MonoBehaviour
                         // A block is destroyed only once it has no children left. The first block
                         // that still has children ends this frame's pass, and the rest are checked
                         // again next frame.
-                        UnityEngine.Object.Destroy((UnityEngine.Object)(((UnityEngine.Component)(stageBlocksList[k])).gameObject));
+                        Destroy(stageBlocksList[k].gameObject);
                     }
                 }
                 if (objsAreDeactiv)
@@ -877,7 +872,7 @@ public class StageHandler : MonoBehaviour
                     // re-enables it.
                     stageState = NONE;
                     stageBlocksList = null;
-                    ((UnityEngine.Behaviour)(this)).enabled = false;
+                    enabled = false;
                 }
             }
         }
@@ -911,10 +906,10 @@ public class StageHandler : MonoBehaviour
         int k;
         // These scenery objects live under foregroundsTransform, not under this handler. Clear and
         // the CLEARING pass never touch them, and this loop is the only place they are destroyed.
-        for (k = 0; k <= ((System.Array)(stageForegroundsList)).Length - 1; k++)
+        for (k = 0; k <= stageForegroundsList.Length - 1; k++)
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object)(((UnityEngine.Component)(stageForegroundsList[k])).gameObject));
-            UnityEngine.Object.Destroy((UnityEngine.Object)(((UnityEngine.Component)(stageForegroundsScripts[k])).gameObject));
+            Destroy(stageForegroundsList[k].gameObject);
+            Destroy(stageForegroundsScripts[k].gameObject);
         }
         stageForegroundsList = null;
         stageForegroundsScripts = null;
@@ -924,7 +919,7 @@ public class StageHandler : MonoBehaviour
         // The player is deactivated only when needAllAssets is true, mirroring the activation in
         // Init.
         if (needAllAssets)
-            ((UnityEngine.Component)(playerScript)).gameObject.SetActiveRecursively(false);
+            playerScript.gameObject.SetActiveRecursively(false);
         // This flag is reset only here, so it survives Clear between stages.
         isGameComplete = false;
     }
@@ -944,127 +939,127 @@ public class StageHandler : MonoBehaviour
         var maxStageLength = 0;
         if (k == 1)
         {
-            maxStageLength = (int)(MAX_STAGE_1_LENGHT);
-            timerCheckPoint = (float)(STAGE_1_START_TIMER);
+            maxStageLength = MAX_STAGE_1_LENGHT;
+            timerCheckPoint = STAGE_1_START_TIMER;
         }
         else
         {
             if (k == 2)
             {
-                maxStageLength = (int)(MAX_STAGE_2_LENGHT);
-                timerCheckPoint = (float)(STAGE_2_START_TIMER);
+                maxStageLength = MAX_STAGE_2_LENGHT;
+                timerCheckPoint = STAGE_2_START_TIMER;
             }
             else
             {
                 if (k == 3)
                 {
-                    maxStageLength = (int)(MAX_STAGE_3_LENGHT);
-                    timerCheckPoint = (float)(STAGE_3_START_TIMER);
+                    maxStageLength = MAX_STAGE_3_LENGHT;
+                    timerCheckPoint = STAGE_3_START_TIMER;
                 }
                 else
                 {
                     if (k == 4)
                     {
-                        maxStageLength = (int)(MAX_STAGE_4_LENGHT);
-                        timerCheckPoint = (float)(STAGE_4_START_TIMER);
+                        maxStageLength = MAX_STAGE_4_LENGHT;
+                        timerCheckPoint = STAGE_4_START_TIMER;
                     }
                     else
                     {
                         if (k == 5)
                         {
-                            maxStageLength = (int)(MAX_STAGE_5_LENGHT);
-                            timerCheckPoint = (float)(STAGE_5_START_TIMER);
+                            maxStageLength = MAX_STAGE_5_LENGHT;
+                            timerCheckPoint = STAGE_5_START_TIMER;
                         }
                         else
                         {
                             if (k == 6)
                             {
-                                maxStageLength = (int)(MAX_STAGE_6_LENGHT);
-                                timerCheckPoint = (float)(STAGE_6_START_TIMER);
+                                maxStageLength = MAX_STAGE_6_LENGHT;
+                                timerCheckPoint = STAGE_6_START_TIMER;
                             }
                             else
                             {
                                 if (k == 7)
                                 {
-                                    maxStageLength = (int)(MAX_STAGE_7_LENGHT);
-                                    timerCheckPoint = (float)(STAGE_7_START_TIMER);
+                                    maxStageLength = MAX_STAGE_7_LENGHT;
+                                    timerCheckPoint = STAGE_7_START_TIMER;
                                 }
                                 else
                                 {
                                     if (k == 8)
                                     {
-                                        maxStageLength = (int)(MAX_STAGE_8_LENGHT);
-                                        timerCheckPoint = (float)(STAGE_8_START_TIMER);
+                                        maxStageLength = MAX_STAGE_8_LENGHT;
+                                        timerCheckPoint = STAGE_8_START_TIMER;
                                     }
                                     else
                                     {
                                         if (k == 9)
                                         {
-                                            maxStageLength = (int)(MAX_STAGE_9_LENGHT);
-                                            timerCheckPoint = (float)(STAGE_9_START_TIMER);
+                                            maxStageLength = MAX_STAGE_9_LENGHT;
+                                            timerCheckPoint = STAGE_9_START_TIMER;
                                         }
                                         else
                                         {
                                             if (k == 10)
                                             {
-                                                maxStageLength = (int)(MAX_STAGE_10_LENGHT);
-                                                timerCheckPoint = (float)(STAGE_10_START_TIMER);
+                                                maxStageLength = MAX_STAGE_10_LENGHT;
+                                                timerCheckPoint = STAGE_10_START_TIMER;
                                             }
                                             else
                                             {
                                                 if (k == 11)
                                                 {
-                                                    maxStageLength = (int)(MAX_STAGE_11_LENGHT);
-                                                    timerCheckPoint = (float)(STAGE_11_START_TIMER);
+                                                    maxStageLength = MAX_STAGE_11_LENGHT;
+                                                    timerCheckPoint = STAGE_11_START_TIMER;
                                                 }
                                                 else
                                                 {
                                                     if (k == 12)
                                                     {
-                                                        maxStageLength = (int)(MAX_STAGE_12_LENGHT);
-                                                        timerCheckPoint = (float)(STAGE_12_START_TIMER);
+                                                        maxStageLength = MAX_STAGE_12_LENGHT;
+                                                        timerCheckPoint = STAGE_12_START_TIMER;
                                                     }
                                                     else
                                                     {
                                                         if (k == 13)
                                                         {
-                                                            maxStageLength = (int)(MAX_STAGE_13_LENGHT);
-                                                            timerCheckPoint = (float)(STAGE_13_START_TIMER);
+                                                            maxStageLength = MAX_STAGE_13_LENGHT;
+                                                            timerCheckPoint = STAGE_13_START_TIMER;
                                                         }
                                                         else
                                                         {
                                                             if (k == 14)
                                                             {
-                                                                maxStageLength = (int)(MAX_STAGE_14_LENGHT);
-                                                                timerCheckPoint = (float)(STAGE_14_START_TIMER);
+                                                                maxStageLength = MAX_STAGE_14_LENGHT;
+                                                                timerCheckPoint = STAGE_14_START_TIMER;
                                                             }
                                                             else
                                                             {
                                                                 if (k == 15)
                                                                 {
-                                                                    maxStageLength = (int)(MAX_STAGE_15_LENGHT);
-                                                                    timerCheckPoint = (float)(STAGE_15_START_TIMER);
+                                                                    maxStageLength = MAX_STAGE_15_LENGHT;
+                                                                    timerCheckPoint = STAGE_15_START_TIMER;
                                                                 }
                                                                 else
                                                                 {
                                                                     if (k == 16)
                                                                     {
-                                                                        maxStageLength = (int)(MAX_STAGE_16_LENGHT);
-                                                                        timerCheckPoint = (float)(STAGE_16_START_TIMER);
+                                                                        maxStageLength = MAX_STAGE_16_LENGHT;
+                                                                        timerCheckPoint = STAGE_16_START_TIMER;
                                                                     }
                                                                     else
                                                                     {
                                                                         if (k == 17)
                                                                         {
-                                                                            maxStageLength = (int)(MAX_STAGE_17_LENGHT);
-                                                                            timerCheckPoint = (float)(STAGE_17_START_TIMER);
+                                                                            maxStageLength = MAX_STAGE_17_LENGHT;
+                                                                            timerCheckPoint = STAGE_17_START_TIMER;
                                                                         }
                                                                         else
                                                                         {
                                                                             if (k == 18)
                                                                             {
-                                                                                maxStageLength = (int)(MAX_STAGE_18_LENGHT);
-                                                                                timerCheckPoint = (float)(STAGE_18_START_TIMER);
+                                                                                maxStageLength = MAX_STAGE_18_LENGHT;
+                                                                                timerCheckPoint = STAGE_18_START_TIMER;
                                                                             }
                                                                         }
                                                                     }
@@ -1234,10 +1229,10 @@ public class StageHandler : MonoBehaviour
             // Blocks are parented to this handler's transform. UnloadLevel's
             // GetComponentsInChildren searches and the CLEARING pass in Update find their contents
             // only through this parent.
-            tempInst.parent = ((UnityEngine.Component)(this)).transform;
+            tempInst.parent = transform;
             // The instance loses its collider, but widths are still read from the prefab and, for
             // the next block, from this instance until the end of the frame.
-            UnityEngine.Object.Destroy((UnityEngine.Object)(tempInst.collider));
+            Destroy(tempInst.collider);
             tempBlocksList[i] = tempInst;
             i++;
         }
@@ -1246,7 +1241,7 @@ public class StageHandler : MonoBehaviour
         stageBlocksList = (Transform[])(tempBlocksList.ToBuiltin(typeof(Transform)));
         // The last block's BlockHandler is the one Update polls with IsBlockDone to decide that
         // the stage is finished.
-        lastBlockScript = (BlockHandler)(((UnityEngine.Component)(stageBlocksList[(int)(((System.Array)(stageBlocksList)).Length - 1)])).GetComponent(typeof(BlockHandler)));
+        lastBlockScript = (BlockHandler)stageBlocksList[stageBlocksList.Length - 1].GetComponent(typeof(BlockHandler));
         // Two instances of each world scenery prefab give six independent elements. Update can
         // show the same kind twice at once.
         var bgInst01 = (Transform)(UnityEngine.Object.Instantiate(worldFg01, worldFg01.position, worldFg01.rotation));
@@ -1271,35 +1266,32 @@ public class StageHandler : MonoBehaviour
         stageForegroundsList[5] = bgInst06;
         // Each slot's handler comes from the same instance as the transform in the matching slot.
         // Index j in one array always refers to the object in the other.
-        stageForegroundsScripts[0] = (FgElementHandler)(((UnityEngine.Component)(bgInst01)).GetComponent(typeof(FgElementHandler)));
-        stageForegroundsScripts[1] = (FgElementHandler)(((UnityEngine.Component)(bgInst02)).GetComponent(typeof(FgElementHandler)));
-        stageForegroundsScripts[2] = (FgElementHandler)(((UnityEngine.Component)(bgInst03)).GetComponent(typeof(FgElementHandler)));
-        stageForegroundsScripts[3] = (FgElementHandler)(((UnityEngine.Component)(bgInst04)).GetComponent(typeof(FgElementHandler)));
-        stageForegroundsScripts[4] = (FgElementHandler)(((UnityEngine.Component)(bgInst05)).GetComponent(typeof(FgElementHandler)));
-        stageForegroundsScripts[5] = (FgElementHandler)(((UnityEngine.Component)(bgInst06)).GetComponent(typeof(FgElementHandler)));
+        stageForegroundsScripts[0] = (FgElementHandler)(bgInst01.GetComponent(typeof(FgElementHandler)));
+        stageForegroundsScripts[1] = (FgElementHandler)(bgInst02.GetComponent(typeof(FgElementHandler)));
+        stageForegroundsScripts[2] = (FgElementHandler)(bgInst03.GetComponent(typeof(FgElementHandler)));
+        stageForegroundsScripts[3] = (FgElementHandler)(bgInst04.GetComponent(typeof(FgElementHandler)));
+        stageForegroundsScripts[4] = (FgElementHandler)(bgInst05.GetComponent(typeof(FgElementHandler)));
+        stageForegroundsScripts[5] = (FgElementHandler)(bgInst06.GetComponent(typeof(FgElementHandler)));
         int j;
         // All six start at the camera's x, at the camera height plus their own y offset, and 7
         // units beyond their original z. Update later moves them ahead of the camera as it spawns
         // them.
-        for (j = 0; j <= ((System.Array)(stageForegroundsList)).Length - 1; j++)
+        for (j = 0; j <= stageForegroundsList.Length - 1; j++)
         {
-            float posXVal = cameraTransform.position.x;
             var pTemp1 = stageForegroundsList[j].position;
-            pTemp1.x = posXVal;
+            pTemp1.x = cameraTransform.position.x;
             stageForegroundsList[j].position = pTemp1;
-            float posYVal = CameraHandler.INGAME_POS.y + stageForegroundsScripts[j].originalPos.y;
             var pTemp2 = stageForegroundsList[j].position;
-            pTemp2.y = posYVal;
+            pTemp2.y = CameraHandler.INGAME_POS.y + stageForegroundsScripts[j].originalPos.y;
             stageForegroundsList[j].position = pTemp2;
-            var posZVal = stageForegroundsScripts[j].originalPos.z + 7;
             var pTemp3 = stageForegroundsList[j].position;
-            pTemp3.z = posZVal;
+            pTemp3.z = stageForegroundsScripts[j].originalPos.z + 7;
             stageForegroundsList[j].position = pTemp3;
         }
         // The textures come from LoadInGameAssets for the same stage, so that must have run first.
-        bgStatic.material.mainTexture = (Texture)(worldBgStaticTex);
-        bgParallax1.material.mainTexture = (Texture)(worldBgParallax1Tex);
-        bgParallax2.material.mainTexture = (Texture)(worldBgParallax2Tex);
+        bgStatic.material.mainTexture = worldBgStaticTex;
+        bgParallax1.material.mainTexture = worldBgParallax1Tex;
+        bgParallax2.material.mainTexture = worldBgParallax2Tex;
         if (k >= 1 && k <= 3)
         {
             // Each world sizes and positions the static background and both parallax layers from a
@@ -1308,62 +1300,62 @@ public class StageHandler : MonoBehaviour
             // layer 1 at z 5.
             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
             {
-                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(75.86f, 75.86f, 1));
-                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(86, 43, 1));
-                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.7f, 5.5f));
-                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(69, 34.5f, 1));
-                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.448f, 5f));
+                bgStatic.transform.localScale = new Vector3(75.86f, 75.86f, 1);
+                bgParallax2.transform.localScale = new Vector3(86, 43, 1);
+                bgParallax2.transform.localPosition = new Vector3(0, -0.7f, 5.5f);
+                bgParallax1.transform.localScale = new Vector3(69, 34.5f, 1);
+                bgParallax1.transform.localPosition = new Vector3(0, -1.448f, 5f);
             }
             else
             {
                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_4_3)
                 {
-                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(76, 76, 1));
-                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(86, 43, 1));
-                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.68f, 5.5f));
-                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(70, 35f, 1));
-                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.384f, 5f));
+                    bgStatic.transform.localScale = new Vector3(76, 76, 1);
+                    bgParallax2.transform.localScale = new Vector3(86, 43, 1);
+                    bgParallax2.transform.localPosition = new Vector3(0, -0.68f, 5.5f);
+                    bgParallax1.transform.localScale = new Vector3(70, 35f, 1);
+                    bgParallax1.transform.localPosition = new Vector3(0, -1.384f, 5f);
                 }
                 else
                 {
                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3)
                     {
-                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(83, 41.5f, 1));
-                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.38f, 5.5f));
-                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.26f, 5f));
+                        bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                        bgParallax2.transform.localScale = new Vector3(83, 41.5f, 1);
+                        bgParallax2.transform.localPosition = new Vector3(0, -0.38f, 5.5f);
+                        bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                        bgParallax1.transform.localPosition = new Vector3(0, -1.26f, 5f);
                     }
                     else
                     {
                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3_B)
                         {
-                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(86.3f, 86.3f, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(84, 42, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.785f, 5.5f));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(78.4f, 39.2f, 1));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -0.96f, 5f));
+                            bgStatic.transform.localScale = new Vector3(86.3f, 86.3f, 1);
+                            bgParallax2.transform.localScale = new Vector3(84, 42, 1);
+                            bgParallax2.transform.localPosition = new Vector3(0, -0.785f, 5.5f);
+                            bgParallax1.transform.localScale = new Vector3(78.4f, 39.2f, 1);
+                            bgParallax1.transform.localPosition = new Vector3(0, -0.96f, 5f);
                         }
                         else
                         {
                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_9)
                             {
-                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(89.85f, 89.85f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(85.75f, 42.875f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.68f, 5.5f));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(81.7f, 40.85f, 1));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.04f, 5f));
+                                bgStatic.transform.localScale = new Vector3(89.85f, 89.85f, 1);
+                                bgParallax2.transform.localScale = new Vector3(85.75f, 42.875f, 1);
+                                bgParallax2.transform.localPosition = new Vector3(0, -0.68f, 5.5f);
+                                bgParallax1.transform.localScale = new Vector3(81.7f, 40.85f, 1);
+                                bgParallax1.transform.localPosition = new Vector3(0, -1.04f, 5f);
                             }
                             else
                             {
                                 // In every world the 16:10 entry uses exactly the 5:3 values.
                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_10)
                                 {
-                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(83, 41.5f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.38f, 5.5f));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.26f, 5f));
+                                    bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                    bgParallax2.transform.localScale = new Vector3(83, 41.5f, 1);
+                                    bgParallax2.transform.localPosition = new Vector3(0, -0.38f, 5.5f);
+                                    bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                                    bgParallax1.transform.localPosition = new Vector3(0, -1.26f, 5f);
                                 }
                             }
                         }
@@ -1377,61 +1369,61 @@ public class StageHandler : MonoBehaviour
             {
                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
                 {
-                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(75.88f, 75.88f, 1));
-                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(72.36f, 36.18f, 1));
-                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.512f, 5.5f));
-                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(69, 34.5f, 1));
-                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.448f, 5f));
+                    bgStatic.transform.localScale = new Vector3(75.88f, 75.88f, 1);
+                    bgParallax2.transform.localScale = new Vector3(72.36f, 36.18f, 1);
+                    bgParallax2.transform.localPosition = new Vector3(0, -1.512f, 5.5f);
+                    bgParallax1.transform.localScale = new Vector3(69, 34.5f, 1);
+                    bgParallax1.transform.localPosition = new Vector3(0, -1.448f, 5f);
                 }
                 else
                 {
                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_4_3)
                     {
-                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(76, 76, 1));
-                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(78, 39, 1));
-                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.2f, 5.5f));
-                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(70, 35f, 1));
-                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.384f, 5f));
+                        bgStatic.transform.localScale = new Vector3(76, 76, 1);
+                        bgParallax2.transform.localScale = new Vector3(78, 39, 1);
+                        bgParallax2.transform.localPosition = new Vector3(0, -1.2f, 5.5f);
+                        bgParallax1.transform.localScale = new Vector3(70, 35f, 1);
+                        bgParallax1.transform.localPosition = new Vector3(0, -1.384f, 5f);
                     }
                     else
                     {
                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3)
                         {
-                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(80.35f, 40.175f, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.3f, 5.5f));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.34f, 5f));
+                            bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                            bgParallax2.transform.localScale = new Vector3(80.35f, 40.175f, 1);
+                            bgParallax2.transform.localPosition = new Vector3(0, -1.3f, 5.5f);
+                            bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                            bgParallax1.transform.localPosition = new Vector3(0, -1.34f, 5f);
                         }
                         else
                         {
                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3_B)
                             {
-                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(86.3f, 86.3f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(82.4f, 41.2f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.49f, 5.5f));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(78.4f, 39.2f, 1));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.46f, 5f));
+                                bgStatic.transform.localScale = new Vector3(86.3f, 86.3f, 1);
+                                bgParallax2.transform.localScale = new Vector3(82.4f, 41.2f, 1);
+                                bgParallax2.transform.localPosition = new Vector3(0, -1.49f, 5.5f);
+                                bgParallax1.transform.localScale = new Vector3(78.4f, 39.2f, 1);
+                                bgParallax1.transform.localPosition = new Vector3(0, -1.46f, 5f);
                             }
                             else
                             {
                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_9)
                                 {
-                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(89.85f, 89.85f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(85.75f, 42.875f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.42f, 5.5f));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(81.7f, 40.85f, 1));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.42f, 5f));
+                                    bgStatic.transform.localScale = new Vector3(89.85f, 89.85f, 1);
+                                    bgParallax2.transform.localScale = new Vector3(85.75f, 42.875f, 1);
+                                    bgParallax2.transform.localPosition = new Vector3(0, -1.42f, 5.5f);
+                                    bgParallax1.transform.localScale = new Vector3(81.7f, 40.85f, 1);
+                                    bgParallax1.transform.localPosition = new Vector3(0, -1.42f, 5f);
                                 }
                                 else
                                 {
                                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_10)
                                     {
-                                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(80.35f, 40.175f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.3f, 5.5f));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.34f, 5f));
+                                        bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                        bgParallax2.transform.localScale = new Vector3(80.35f, 40.175f, 1);
+                                        bgParallax2.transform.localPosition = new Vector3(0, -1.3f, 5.5f);
+                                        bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                                        bgParallax1.transform.localPosition = new Vector3(0, -1.34f, 5f);
                                     }
                                 }
                             }
@@ -1445,61 +1437,61 @@ public class StageHandler : MonoBehaviour
                 {
                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
                     {
-                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(75.88f, 75.88f, 1));
-                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(98, 49, 1));
-                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(92, 46, 1));
-                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                        bgStatic.transform.localScale = new Vector3(75.88f, 75.88f, 1);
+                        bgParallax2.transform.localScale = new Vector3(98, 49, 1);
+                        bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                        bgParallax1.transform.localScale = new Vector3(92, 46, 1);
+                        bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                     }
                     else
                     {
                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_4_3)
                         {
-                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(76, 76, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(96, 48, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.06f, 5.5f));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(92, 46, 1));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                            bgStatic.transform.localScale = new Vector3(76, 76, 1);
+                            bgParallax2.transform.localScale = new Vector3(96, 48, 1);
+                            bgParallax2.transform.localPosition = new Vector3(0, -0.06f, 5.5f);
+                            bgParallax1.transform.localScale = new Vector3(92, 46, 1);
+                            bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                         }
                         else
                         {
                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3)
                             {
-                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.16f, 5.5f));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(92, 46, 1));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                bgParallax2.transform.localPosition = new Vector3(0, -0.16f, 5.5f);
+                                bgParallax1.transform.localScale = new Vector3(92, 46, 1);
+                                bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                             }
                             else
                             {
                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3_B)
                                 {
-                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(86.3f, 86.3f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(92, 46, 1));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                    bgStatic.transform.localScale = new Vector3(86.3f, 86.3f, 1);
+                                    bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                    bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                    bgParallax1.transform.localScale = new Vector3(92, 46, 1);
+                                    bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                 }
                                 else
                                 {
                                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_9)
                                     {
-                                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(89.85f, 89.85f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(98, 49, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0.1f, 5.5f));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(92, 46, 1));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                        bgStatic.transform.localScale = new Vector3(89.85f, 89.85f, 1);
+                                        bgParallax2.transform.localScale = new Vector3(98, 49, 1);
+                                        bgParallax2.transform.localPosition = new Vector3(0, 0.1f, 5.5f);
+                                        bgParallax1.transform.localScale = new Vector3(92, 46, 1);
+                                        bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                     }
                                     else
                                     {
                                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_10)
                                         {
-                                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -0.16f, 5.5f));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(92, 46, 1));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                            bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                            bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                            bgParallax2.transform.localPosition = new Vector3(0, -0.16f, 5.5f);
+                                            bgParallax1.transform.localScale = new Vector3(92, 46, 1);
+                                            bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                         }
                                     }
                                 }
@@ -1513,61 +1505,61 @@ public class StageHandler : MonoBehaviour
                     {
                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
                         {
-                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(75.88f, 75.88f, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(72.36f, 36.18f, 1));
-                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.512f, 5.5f));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(69, 34.5f, 1));
-                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.448f, 5f));
+                            bgStatic.transform.localScale = new Vector3(75.88f, 75.88f, 1);
+                            bgParallax2.transform.localScale = new Vector3(72.36f, 36.18f, 1);
+                            bgParallax2.transform.localPosition = new Vector3(0, -1.512f, 5.5f);
+                            bgParallax1.transform.localScale = new Vector3(69, 34.5f, 1);
+                            bgParallax1.transform.localPosition = new Vector3(0, -1.448f, 5f);
                         }
                         else
                         {
                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_4_3)
                             {
-                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(76, 76, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(78, 39, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.2f, 5.5f));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(70, 35f, 1));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.384f, 5f));
+                                bgStatic.transform.localScale = new Vector3(76, 76, 1);
+                                bgParallax2.transform.localScale = new Vector3(78, 39, 1);
+                                bgParallax2.transform.localPosition = new Vector3(0, -1.2f, 5.5f);
+                                bgParallax1.transform.localScale = new Vector3(70, 35f, 1);
+                                bgParallax1.transform.localPosition = new Vector3(0, -1.384f, 5f);
                             }
                             else
                             {
                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3)
                                 {
-                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(80.35f, 40.175f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.43f, 5.5f));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.27f, 5f));
+                                    bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                    bgParallax2.transform.localScale = new Vector3(80.35f, 40.175f, 1);
+                                    bgParallax2.transform.localPosition = new Vector3(0, -1.43f, 5.5f);
+                                    bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                                    bgParallax1.transform.localPosition = new Vector3(0, -1.27f, 5f);
                                 }
                                 else
                                 {
                                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3_B)
                                     {
-                                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(86.3f, 86.3f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(82.4f, 40.18f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.61f, 5.5f));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(78.4f, 38.25f, 1));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.61f, 5f));
+                                        bgStatic.transform.localScale = new Vector3(86.3f, 86.3f, 1);
+                                        bgParallax2.transform.localScale = new Vector3(82.4f, 40.18f, 1);
+                                        bgParallax2.transform.localPosition = new Vector3(0, -1.61f, 5.5f);
+                                        bgParallax1.transform.localScale = new Vector3(78.4f, 38.25f, 1);
+                                        bgParallax1.transform.localPosition = new Vector3(0, -1.61f, 5f);
                                     }
                                     else
                                     {
                                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_9)
                                         {
-                                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(89.85f, 89.85f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(85.75f, 42.875f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.89f, 5.5f));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(81.7f, 40.85f, 1));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.62f, 5f));
+                                            bgStatic.transform.localScale = new Vector3(89.85f, 89.85f, 1);
+                                            bgParallax2.transform.localScale = new Vector3(85.75f, 42.875f, 1);
+                                            bgParallax2.transform.localPosition = new Vector3(0, -1.89f, 5.5f);
+                                            bgParallax1.transform.localScale = new Vector3(81.7f, 40.85f, 1);
+                                            bgParallax1.transform.localPosition = new Vector3(0, -1.62f, 5f);
                                         }
                                         else
                                         {
                                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_10)
                                             {
-                                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(80.35f, 40.175f, 1));
-                                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.43f, 5.5f));
-                                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.27f, 5f));
+                                                bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                                bgParallax2.transform.localScale = new Vector3(80.35f, 40.175f, 1);
+                                                bgParallax2.transform.localPosition = new Vector3(0, -1.43f, 5.5f);
+                                                bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                                                bgParallax1.transform.localPosition = new Vector3(0, -1.27f, 5f);
                                             }
                                         }
                                     }
@@ -1581,61 +1573,61 @@ public class StageHandler : MonoBehaviour
                         {
                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
                             {
-                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(75.88f, 75.88f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(72.36f, 36.18f, 1));
-                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.512f, 5.5f));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(69, 34.5f, 1));
-                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.448f, 5f));
+                                bgStatic.transform.localScale = new Vector3(75.88f, 75.88f, 1);
+                                bgParallax2.transform.localScale = new Vector3(72.36f, 36.18f, 1);
+                                bgParallax2.transform.localPosition = new Vector3(0, -1.512f, 5.5f);
+                                bgParallax1.transform.localScale = new Vector3(69, 34.5f, 1);
+                                bgParallax1.transform.localPosition = new Vector3(0, -1.448f, 5f);
                             }
                             else
                             {
                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_4_3)
                                 {
-                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(76, 76, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(78, 39, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.2f, 5.5f));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(70, 35f, 1));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.384f, 5f));
+                                    bgStatic.transform.localScale = new Vector3(76, 76, 1);
+                                    bgParallax2.transform.localScale = new Vector3(78, 39, 1);
+                                    bgParallax2.transform.localPosition = new Vector3(0, -1.2f, 5.5f);
+                                    bgParallax1.transform.localScale = new Vector3(70, 35f, 1);
+                                    bgParallax1.transform.localPosition = new Vector3(0, -1.384f, 5f);
                                 }
                                 else
                                 {
                                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3)
                                     {
-                                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(80.35f, 40.175f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.43f, 5.5f));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.27f, 5f));
+                                        bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                        bgParallax2.transform.localScale = new Vector3(80.35f, 40.175f, 1);
+                                        bgParallax2.transform.localPosition = new Vector3(0, -1.43f, 5.5f);
+                                        bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                                        bgParallax1.transform.localPosition = new Vector3(0, -1.27f, 5f);
                                     }
                                     else
                                     {
                                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3_B)
                                         {
-                                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(86.3f, 86.3f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(82.4f, 40.18f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.61f, 5.5f));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(78.4f, 38.25f, 1));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.61f, 5f));
+                                            bgStatic.transform.localScale = new Vector3(86.3f, 86.3f, 1);
+                                            bgParallax2.transform.localScale = new Vector3(82.4f, 40.18f, 1);
+                                            bgParallax2.transform.localPosition = new Vector3(0, -1.61f, 5.5f);
+                                            bgParallax1.transform.localScale = new Vector3(78.4f, 38.25f, 1);
+                                            bgParallax1.transform.localPosition = new Vector3(0, -1.61f, 5f);
                                         }
                                         else
                                         {
                                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_9)
                                             {
-                                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(89.85f, 89.85f, 1));
-                                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(85.75f, 42.875f, 1));
-                                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.89f, 5.5f));
-                                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(81.7f, 40.85f, 1));
-                                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.62f, 5f));
+                                                bgStatic.transform.localScale = new Vector3(89.85f, 89.85f, 1);
+                                                bgParallax2.transform.localScale = new Vector3(85.75f, 42.875f, 1);
+                                                bgParallax2.transform.localPosition = new Vector3(0, -1.89f, 5.5f);
+                                                bgParallax1.transform.localScale = new Vector3(81.7f, 40.85f, 1);
+                                                bgParallax1.transform.localPosition = new Vector3(0, -1.62f, 5f);
                                             }
                                             else
                                             {
                                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_10)
                                                 {
-                                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(80.35f, 40.175f, 1));
-                                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, -1.43f, 5.5f));
-                                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(76.5f, 38.25f, 1));
-                                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, -1.27f, 5f));
+                                                    bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                                    bgParallax2.transform.localScale = new Vector3(80.35f, 40.175f, 1);
+                                                    bgParallax2.transform.localPosition = new Vector3(0, -1.43f, 5.5f);
+                                                    bgParallax1.transform.localScale = new Vector3(76.5f, 38.25f, 1);
+                                                    bgParallax1.transform.localPosition = new Vector3(0, -1.27f, 5f);
                                                 }
                                             }
                                         }
@@ -1652,61 +1644,61 @@ public class StageHandler : MonoBehaviour
                             {
                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
                                 {
-                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(75.88f, 75.88f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                    bgStatic.transform.localScale = new Vector3(75.88f, 75.88f, 1);
+                                    bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                    bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                    bgParallax1.transform.localScale = new Vector3(97, 48.5f, 1);
+                                    bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                 }
                                 else
                                 {
                                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_4_3)
                                     {
-                                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(76, 76, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                        bgStatic.transform.localScale = new Vector3(76, 76, 1);
+                                        bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                        bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                        bgParallax1.transform.localScale = new Vector3(97, 48.5f, 1);
+                                        bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                     }
                                     else
                                     {
                                         if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3)
                                         {
-                                            ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                            ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                            ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                            bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                            bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                            bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                            bgParallax1.transform.localScale = new Vector3(97, 48.5f, 1);
+                                            bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                         }
                                         else
                                         {
                                             if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_5_3_B)
                                             {
-                                                ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(86.3f, 86.3f, 1));
-                                                ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                                ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                                ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                                ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                                bgStatic.transform.localScale = new Vector3(86.3f, 86.3f, 1);
+                                                bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                                bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                                bgParallax1.transform.localScale = new Vector3(97, 48.5f, 1);
+                                                bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                             }
                                             else
                                             {
                                                 if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_9)
                                                 {
-                                                    ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(89.85f, 89.85f, 1));
-                                                    ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                                    ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                                    ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                                    ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                                    bgStatic.transform.localScale = new Vector3(89.85f, 89.85f, 1);
+                                                    bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                                    bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                                    bgParallax1.transform.localScale = new Vector3(97, 48.5f, 1);
+                                                    bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                                 }
                                                 else
                                                 {
                                                     if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_16_10)
                                                     {
-                                                        ((UnityEngine.Component)(bgStatic)).transform.localScale = (new Vector3(84.15f, 84.15f, 1));
-                                                        ((UnityEngine.Component)(bgParallax2)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                                        ((UnityEngine.Component)(bgParallax2)).transform.localPosition = (new Vector3(0, 0, 5.5f));
-                                                        ((UnityEngine.Component)(bgParallax1)).transform.localScale = (new Vector3(97, 48.5f, 1));
-                                                        ((UnityEngine.Component)(bgParallax1)).transform.localPosition = (new Vector3(0, 0, 5f));
+                                                        bgStatic.transform.localScale = new Vector3(84.15f, 84.15f, 1);
+                                                        bgParallax2.transform.localScale = new Vector3(97, 48.5f, 1);
+                                                        bgParallax2.transform.localPosition = new Vector3(0, 0, 5.5f);
+                                                        bgParallax1.transform.localScale = new Vector3(97, 48.5f, 1);
+                                                        bgParallax1.transform.localPosition = new Vector3(0, 0, 5f);
                                                     }
                                                 }
                                             }
@@ -1730,50 +1722,50 @@ public class StageHandler : MonoBehaviour
         int i = 0;
         // Every entry must still be a live block here. This loop runs before the CLEARING pass in
         // Update has destroyed any of them.
-        for (; i <= ((System.Array)(stageBlocksList)).Length - 1; i++)
+        for (; i <= stageBlocksList.Length - 1; i++)
         {
-            var blockScript = (BlockHandler)(((UnityEngine.Component)(stageBlocksList[i])).GetComponent(typeof(BlockHandler)));
+            var blockScript = (BlockHandler)(stageBlocksList[i].GetComponent(typeof(BlockHandler)));
             blockScript.Clear();
         }
         // GetComponentsInChildren without includeInactive returns only components on active
         // objects, and includes this object itself. Inactive children are not visited by these
         // loops.
-        var energiesInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(EnergyHandler)));
+        var energiesInStage = GetComponentsInChildren(typeof(EnergyHandler));
         EnergyHandler energyScript = null;
         foreach (Component energyComp in energiesInStage)
         {
             energyScript = (EnergyHandler)(energyComp);
             energyScript.Clear(true);
         }
-        var enemiesInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(EnemyHandler)));
+        var enemiesInStage = GetComponentsInChildren(typeof(EnemyHandler));
         EnemyHandler enemyScript = null;
         foreach (Component enemyComp in enemiesInStage)
         {
             enemyScript = (EnemyHandler)(enemyComp);
             enemyScript.Clear(true);
         }
-        var bricksInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(BrickHandler)));
+        var bricksInStage = GetComponentsInChildren(typeof(BrickHandler));
         BrickHandler brickScript = null;
         foreach (Component brickComp in bricksInStage)
         {
             brickScript = (BrickHandler)(brickComp);
             brickScript.Clear(true);
         }
-        var powerUpsInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(PowerUpHandler)));
+        var powerUpsInStage = GetComponentsInChildren(typeof(PowerUpHandler));
         PowerUpHandler powerUpScript = null;
         foreach (Component powerUpComp in powerUpsInStage)
         {
             powerUpScript = (PowerUpHandler)(powerUpComp);
             powerUpScript.Clear(true);
         }
-        var extrasInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(ExtraHandler)));
+        var extrasInStage = GetComponentsInChildren(typeof(ExtraHandler));
         ExtraHandler extraScript = null;
         foreach (Component extraComp in extrasInStage)
         {
             extraScript = (ExtraHandler)(extraComp);
             extraScript.Clear(true);
         }
-        var solarManagersInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(SolarManager)));
+        var solarManagersInStage = GetComponentsInChildren(typeof(SolarManager));
         SolarManager solarManagerScript = null;
         foreach (Component solarManagerComp in solarManagersInStage)
         {
@@ -1782,28 +1774,28 @@ public class StageHandler : MonoBehaviour
             // DEAD_FORMATION instead.
             solarManagerScript.state = SolarManager.DEAD_FORMATION;
         }
-        var onStageTxtsInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(OnStageTextHandler)));
+        var onStageTxtsInStage = GetComponentsInChildren(typeof(OnStageTextHandler));
         OnStageTextHandler onStageTxtScript = null;
         foreach (Component onStageTxtComp in onStageTxtsInStage)
         {
             onStageTxtScript = (OnStageTextHandler)(onStageTxtComp);
             onStageTxtScript.Clear(true);
         }
-        var howToPlayTxtsInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(HowToTextHandler)));
+        var howToPlayTxtsInStage = GetComponentsInChildren(typeof(HowToTextHandler));
         HowToTextHandler howToPlayTxtScript = null;
         foreach (Component howToPlayTxtComp in howToPlayTxtsInStage)
         {
             howToPlayTxtScript = (HowToTextHandler)(howToPlayTxtComp);
             howToPlayTxtScript.Clear();
         }
-        var checkpoints = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(CheckPointHandler)));
+        var checkpoints = GetComponentsInChildren(typeof(CheckPointHandler));
         CheckPointHandler checkpointScript = null;
         foreach (Component checkpointComp in checkpoints)
         {
             checkpointScript = (CheckPointHandler)(checkpointComp);
             checkpointScript.Clear(true);
         }
-        var starsInStage = (UnityEngine.Component[])(((UnityEngine.Component)(this)).GetComponentsInChildren(typeof(StarHandler)));
+        var starsInStage = GetComponentsInChildren(typeof(StarHandler));
         StarHandler starScript = null;
         foreach (Component starComp in starsInStage)
         {
