@@ -345,7 +345,7 @@ public partial class LoopHandler : MonoBehaviour
 		buttonNextStageDefaultPos = buttonNextStageTransform.position;
 		
 		// This holds one texture slot for each of the 18 stages, and every slot starts out null.
-		stageSnapTexList = new Texture2D[18];
+		stageSnapTexList = new Texture2D[StageHandler.STAGES_COUNT];
 		
 		// Saved progress must be loaded before ActivateUI, so the menu shows the stored state.
 		InitPlayerPrefs();

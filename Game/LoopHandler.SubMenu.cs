@@ -272,11 +272,11 @@ public partial class LoopHandler : MonoBehaviour
 				if (needGameOverState || needStageClearState) {
 					ScoreHandler.FlushCombosStat();
 				}
-				int meters = checked((int)ScoreHandler.maxMeters);
+				int meters = (int)ScoreHandler.maxMeters;
 				// Example: playTime 125.7 gives minutes 2 and seconds 5, shown as "02:05". The
 				// leading "0" is fixed, so 10 minutes or more shows as "010:..".
-				int minutes = checked((int)(StageHandler.playTime / 60));
-				int seconds = checked((int)(StageHandler.playTime - minutes * 60));
+				int minutes = (int)(StageHandler.playTime / 60);
+				int seconds = (int)(StageHandler.playTime - minutes * 60);
 				textStatTraveledMeters.text = "traveled= " + meters + " m";
 				textStatBurnedBirdCount.text = "burned birds= " + ScoreHandler.numKills;
 				textStatEnergyComboCount.text = "energy eaten= " + ScoreHandler.maxEnergy;
@@ -318,8 +318,8 @@ public partial class LoopHandler : MonoBehaviour
 					// currentStage is 1-based while the lists are 0-based. The value 2 marks the
 					// stage as cleared, and it is written only when it changes, which avoids
 					// redundant PlayerPrefs writes.
-					if (stagesUnlockedList[checked(StageHandler.currentStage - 1)] != 2) {
-						stagesUnlockedList[checked(StageHandler.currentStage - 1)] = 2;
+					if (stagesUnlockedList[StageHandler.currentStage - 1] != 2) {
+						stagesUnlockedList[StageHandler.currentStage - 1] = 2;
 						PlayerPrefs.SetInt("stage" + StageHandler.currentStage + "-unlock", 2);
 					}
 					// Unlocks the next stage (value 1) only if it is still locked (0), so it never
@@ -328,20 +328,20 @@ public partial class LoopHandler : MonoBehaviour
 					if (StageHandler.currentStage < StageHandler.STAGES_COUNT &&
 					    stagesUnlockedList[StageHandler.currentStage] == 0) {
 						stagesUnlockedList[StageHandler.currentStage] = 1;
-						PlayerPrefs.SetInt("stage" + checked(StageHandler.currentStage + 1) + "-unlock", 1);
+						PlayerPrefs.SetInt("stage" + (StageHandler.currentStage + 1) + "-unlock", 1);
 					}
-					if (ScoreHandler.numStars > starsCollectedList[checked(StageHandler.currentStage - 1)]) {
-						starsCollectedList[checked(StageHandler.currentStage - 1)] = ScoreHandler.numStars;
+					if (ScoreHandler.numStars > starsCollectedList[StageHandler.currentStage - 1]) {
+						starsCollectedList[StageHandler.currentStage - 1] = ScoreHandler.numStars;
 						PlayerPrefs.SetInt("stage" + StageHandler.currentStage + "-stars", ScoreHandler.numStars);
 					}
 					// A stored time of 0:00 means no time recorded yet, so any time is accepted.
 					// Otherwise only a strictly faster minutes:seconds time replaces the best
 					// time.
-					if (checked(playTimeMinutesList[StageHandler.currentStage - 1] == 0 &&
+					if (playTimeMinutesList[StageHandler.currentStage - 1] == 0 &&
 					            playTimeSecondsList[StageHandler.currentStage - 1] == 0 || minutes < playTimeMinutesList[StageHandler.currentStage - 1] || (minutes == playTimeMinutesList[StageHandler.currentStage - 1] &&
-					                                                                                                                   seconds < playTimeSecondsList[StageHandler.currentStage - 1]))) {
-						playTimeMinutesList[checked(StageHandler.currentStage - 1)] = minutes;
-						playTimeSecondsList[checked(StageHandler.currentStage - 1)] = seconds;
+					                                                                                                                   seconds < playTimeSecondsList[StageHandler.currentStage - 1])) {
+						playTimeMinutesList[StageHandler.currentStage - 1] = minutes;
+						playTimeSecondsList[StageHandler.currentStage - 1] = seconds;
 						PlayerPrefs.SetInt("stage" + StageHandler.currentStage + "-minutes", minutes);
 						PlayerPrefs.SetInt("stage" + StageHandler.currentStage + "-seconds", seconds);
 					}

@@ -274,7 +274,7 @@ public partial class LoopHandler : MonoBehaviour
 						
 						// The unload operation is kept in splashUnloadOp, so the next frames take
 						// the isDone branch instead of fading again.
-						splashUnloadOp = Resources.UnloadUnusedAssets();;
+						splashUnloadOp = Resources.UnloadUnusedAssets();
 						// Collect runs right after the logo object is destroyed so its memory can
 						// be reclaimed along with the unused assets.
 						GC.Collect();

@@ -83,8 +83,8 @@ public class SocialGaming : MonoBehaviour
 	/// Index i is level i + 1, so level 1 is slot 0 and level 18 is slot 17. A slot holds 1 once
 	/// the level has been finished. completedLevels does the same for levels finished with 3 stars.
 	/// </summary>
-	public static int[] finishedLevels = new int[18];
-	public static int[] completedLevels = new int[18];
+	public static int[] finishedLevels = new int[StageHandler.STAGES_COUNT];
+	public static int[] completedLevels = new int[StageHandler.STAGES_COUNT];
 
 	// leaderboards data
 	public static int level01_scoreToPost = 0;
@@ -1590,8 +1590,8 @@ public class SocialGaming : MonoBehaviour
 			totalBubbles = 0;
 			// New arrays rather than cleared ones. Any code still holding the old arrays keeps
 			// seeing the previous values.
-			finishedLevels = new int[18];		
-			completedLevels = new int[18];	
+			finishedLevels = new int[StageHandler.STAGES_COUNT];		
+			completedLevels = new int[StageHandler.STAGES_COUNT];	
 		}		
 	}
 	

@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class TextBonusScoreHandler : MonoBehaviour
 {
-    [NonSerialized] public static float MAX_Y_DIST = (float)12;
+    [NonSerialized] public static float MAX_Y_DIST = 12;
 
     private float distOnY;
 
@@ -33,15 +33,8 @@ public class TextBonusScoreHandler : MonoBehaviour
         // The counter grows five times faster than the rise, so reaching 12 takes 0.8 s and lifts
         // the label 2.4 units.
         distOnY += distMove * 15;
-        var newY = (float)(textTransform.position.y + distMove * 3);
         Vector3 position = textTransform.position;
-        Vector3 movedPosition = position;
-        {
-            float value = newY;
-            movedPosition.y = value;
-            position = movedPosition;
-        }
-
+        position.y += distMove * 3;
         textTransform.position = position;
 
         if (distOnY >= MAX_Y_DIST)
