@@ -175,9 +175,8 @@ public class EnemyHandler : MonoBehaviour
 			if(eType == ENEMY_03) {
 				// ENEMY_03 bobs with amplitude 0.6 at 3.5 rad/s, about 1.8 s per cycle. Other
 				// types use amplitude 0.2 at 5 rad/s, about 1.26 s per cycle.
-				float Y = eYPos + Mathf.Cos(bodyAngleRot)*.6f;				
 				Vector3 v = enemyTransform.position;
-				v.y = Y;
+				v.y = eYPos + Mathf.Cos(bodyAngleRot)*.6f;
 				enemyTransform.position = v;
 				bodyAngleRot += dt*3.5f;
 				// The phase resets to 0 instead of subtracting 2π, which causes a small jump of up
@@ -186,9 +185,8 @@ public class EnemyHandler : MonoBehaviour
 			}
 			else if(eType != ENEMY_04) {
 				// movimiento vertical lateral del enemigo
-				float Y = eYPos + Mathf.Cos(bodyAngleRot)*.2f;				
 				Vector3 v = enemyTransform.position;
-				v.y = Y;
+				v.y = eYPos + Mathf.Cos(bodyAngleRot)*.2f;
 				enemyTransform.position = v;
 				bodyAngleRot += dt*5.0f;
 				if(bodyAngleRot > Mathf.PI*2) { bodyAngleRot = 0; }
@@ -228,14 +226,12 @@ public class EnemyHandler : MonoBehaviour
 			// movimiento enemigo tipo 4
 			if(eType == ENEMY_04) {
 				//animacion de vuelo
-				float xVelocity = enemyTransform.position.x + dirVector.x*dt*2;
 				Vector3 v1 = enemyTransform.position;
-				v1.x = xVelocity;
+				v1.x += dirVector.x*dt*2;
 				enemyTransform.position = v1;								
 				
-				float yVelocity = enemyTransform.position.y + dirVector.y*dt*5;	
 				Vector3 v2 = enemyTransform.position;
-				v2.y = yVelocity;
+				v2.y += dirVector.y*dt*5;
 				enemyTransform.position = v2;
 			}		
 			else if(eType == ENEMY_05) {
@@ -251,29 +247,24 @@ public class EnemyHandler : MonoBehaviour
 			if(!needFriedEffect) {
 				// A normal death fades the body and wing in about 1 s. A fried death fades the
 				// body only, at half speed, about 2 s, while the bird drifts, falls and spins.
-				float val = enemyRenderer.material.color.a - dt;
 				Color c = enemyRenderer.material.color;
-				c.a = val;
+				c.a -= dt;
 				enemyRenderer.material.color = c;
-				float val2 = eWingRenderer.material.color.a - dt;
 				Color c2 = eWingRenderer.material.color;
-				c2.a = val2;
+				c2.a -= dt;
 				eWingRenderer.material.color = c2;			
 			}
 			else {
 				// fade out
-				float val = enemyRenderer.material.color.a - dt*0.5f;
 				Color c = enemyRenderer.material.color;
-				c.a = val;
+				c.a -= dt*0.5f;
 				enemyRenderer.material.color = c;
 				// caida
-				float newPosX = enemyTransform.position.x + dt*0.75f;
 				Vector3 v1 = enemyTransform.position;
-				v1.x = newPosX;
+				v1.x += dt*0.75f;
 				enemyTransform.position = v1;
-				float newPos = enemyTransform.position.y - dt*1.5f;
 				Vector3 v2 = enemyTransform.position;
-				v2.y = newPos;
+				v2.y -= dt*1.5f;
 				enemyTransform.position = v2;
 				// rotando
 				float rot = enemyTransform.localEulerAngles.z + dt*300;

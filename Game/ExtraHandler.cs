@@ -127,9 +127,8 @@ public class ExtraHandler : MonoBehaviour
 				
 				// angleRot goes from 0 to 90 at 150 degrees per second, about 0.6 s, so z turns
 				// from 270 to 360 as the spike rises.
-				float f = 270 + angleRot;
 				Vector3 v = extraTransform.localEulerAngles;
-				v.z = f;
+				v.z = 270 + angleRot;
 				extraTransform.localEulerAngles = v;
 			}
 			else if (eType == EXT_BUBBLE)
@@ -164,9 +163,8 @@ public class ExtraHandler : MonoBehaviour
 				if (angleRot >= 2 * Mathf.PI) angleRot = 0;
 				
 				// Rocks the sprite between -8 and +8 degrees on z.
-				float a = Mathf.Cos (angleRot) * 8;
 				Vector3 v = extraTransform.localEulerAngles;
-				v.z = a;
+				v.z = Mathf.Cos (angleRot) * 8;
 				extraTransform.localEulerAngles = v;
 				
 				if (needEscapeEffect)
@@ -175,14 +173,12 @@ public class ExtraHandler : MonoBehaviour
 					// away from the aura for about 1 s while slowing down, then stops.
 					escapeAcc -= dt*2.0f;
 
-					float ff = extraTransform.position.x + dirVector.x * escapeAcc * dt * 3.0f;
 					Vector3 vv = extraTransform.position;
-					vv.x = ff;
+					vv.x += dirVector.x * escapeAcc * dt * 3.0f;
 					extraTransform.position = vv;
 					
-					float fff = extraTransform.position.y + dirVector.y * escapeAcc * dt * 3.0f;
 					Vector3 vvv = extraTransform.position;
-					vvv.y = fff;
+					vvv.y += dirVector.y * escapeAcc * dt * 3.0f;
 					extraTransform.position = vvv;
 					
 					if (escapeAcc <= 0)
@@ -215,26 +211,22 @@ public class ExtraHandler : MonoBehaviour
 				{
 					if (blowAnimState == BLOW_UP)
 					{
-						float xf = extraTransform.localScale.x + dt;
 						Vector3 xv = extraTransform.localScale;
-						xv.x = xf;
+						xv.x += dt;
 						extraTransform.localScale = xv;
 						
-						float yf = extraTransform.localScale.y - dt;
 						Vector3 yv = extraTransform.localScale;
-						yv.y = yf;
+						yv.y -= dt;
 						extraTransform.localScale = yv;
 						
 						if (extraTransform.localScale.x >= 1.2f)
 						{
-							float xf2 = 1.2f;
 							Vector3 xv2 = extraTransform.localScale;
-							xv2.x = xf2;
+							xv2.x = 1.2f;
 							extraTransform.localScale = xv2;
 							
-							float yf2 = 0.8f;
 							Vector3 yv2 = extraTransform.localScale;
-							yv2.y = yf2;
+							yv2.y = 0.8f;
 							extraTransform.localScale = yv2;
 							
 							blowAnimState = BLOW_DW;
@@ -242,26 +234,22 @@ public class ExtraHandler : MonoBehaviour
 					}
 					else if (blowAnimState == BLOW_DW)
 					{
-						float yf = extraTransform.localScale.y + dt;
 						Vector3 yv = extraTransform.localScale;
-						yv.y = yf;
+						yv.y += dt;
 						extraTransform.localScale = yv;
 						
-						float xf = extraTransform.localScale.x - dt;
 						Vector3 xv = extraTransform.localScale;
-						xv.x = xf;
+						xv.x -= dt;
 						extraTransform.localScale = xv;
 						
 						if (extraTransform.localScale.y >= 1.2f)
 						{
-							float yf2 = 1.2f;
 							Vector3 yv2 = extraTransform.localScale;
-							yv2.y = yf2;
+							yv2.y = 1.2f;
 							extraTransform.localScale = yv2;
 							
-							float xf2 = 0.8f;
 							Vector3 xv2 = extraTransform.localScale;
-							xv2.x = xf2;
+							xv2.x = 0.8f;
 							extraTransform.localScale = xv2;
 							
 							blowAnimState = BLOW_UP;
@@ -317,18 +305,16 @@ public class ExtraHandler : MonoBehaviour
 			{
 				if (slideAnimState == SLIDE_LEFT)
 				{
-					float xf = extraTransform.position.x - dt;
 					Vector3 xv = extraTransform.position;
-					xv.x = xf;
+					xv.x -= dt;
 					extraTransform.position = xv;
 					
 					// The speed-up zone drifts left at 1 unit per second and snaps back right at
 					// 6, within ±0.25 of the x taken in Init.
 					if (extraTransform.position.x <= eXPos - 0.25f)
 					{
-						float xf2 = eXPos - 0.25f;
 						Vector3 xv2 = extraTransform.position;
-						xv2.x = xf2;
+						xv2.x = eXPos - 0.25f;
 						extraTransform.position = xv2;
 						
 						slideAnimState = SLIDE_RIGHT;
@@ -336,16 +322,14 @@ public class ExtraHandler : MonoBehaviour
 				}				
 				else if (slideAnimState == SLIDE_RIGHT)
 				{
-					float xf = extraTransform.position.x + dt*6;	// FAST RIGHT
 					Vector3 xv = extraTransform.position;
-					xv.x = xf;
+					xv.x += dt*6; // FAST RIGHT
 					extraTransform.position = xv;
 					
 					if (extraTransform.position.x >= eXPos + 0.25f)
 					{
-						float xf2 = eXPos + 0.25f;
 						Vector3 xv2 = extraTransform.position;
-						xv2.x = xf2;
+						xv2.x = eXPos + 0.25f;
 						extraTransform.position = xv2;
 							
 						slideAnimState = SLIDE_LEFT;
@@ -358,16 +342,14 @@ public class ExtraHandler : MonoBehaviour
 				{
 					// The mirror of speed-up: a fast move left at 6 and a slow one right at 1,
 					// within the same ±0.25 range.
-					float xf = extraTransform.position.x - dt*6;	// FAST LEFT
 					Vector3 xv = extraTransform.position;
-					xv.x = xf;
+					xv.x -= dt*6; // FAST LEFT
 					extraTransform.position = xv;
 					
 					if (extraTransform.position.x <= eXPos - 0.25f)
 					{
-						float xf2 = eXPos - 0.25f;
 						Vector3 xv2 = extraTransform.position;
-						xv2.x = xf2;
+						xv2.x = eXPos - 0.25f;
 						extraTransform.position = xv2;
 						
 						slideAnimState = SLIDE_RIGHT;
@@ -375,16 +357,14 @@ public class ExtraHandler : MonoBehaviour
 				}				
 				else if (slideAnimState == SLIDE_RIGHT)
 				{
-					float xf = extraTransform.position.x + dt;
 					Vector3 xv = extraTransform.position;
-					xv.x = xf;
+					xv.x += dt;
 					extraTransform.position = xv;
 					
 					if (extraTransform.position.x >= eXPos + 0.25f)
 					{
-						float xf2 = eXPos + 0.25f;
 						Vector3 xv2 = extraTransform.position;
-						xv2.x = xf2;
+						xv2.x = eXPos + 0.25f;
 						extraTransform.position = xv2;
 							
 						slideAnimState = SLIDE_LEFT;
@@ -401,9 +381,8 @@ public class ExtraHandler : MonoBehaviour
 				scaleFactor -= dt*2;
 				extraTransform.localScale = new Vector3 (scaleFactor, scaleFactor, scaleFactor);
 				
-				float a = extraRenderer.material.color.a - dt*2;
 				Color c = extraRenderer.material.color;
-				c.a = a;
+				c.a -= dt*2;
 				extraRenderer.material.color = c;
 
 				// With alpha used up, the extra is destroyed or only hidden, as chosen by Clear.
@@ -419,14 +398,12 @@ public class ExtraHandler : MonoBehaviour
 				angleRot -= dt*150;
 				if (angleRot <= 0) angleRot = 0;
 				
-				float f = angleRot - 90;
 				Vector3 v = extraTransform.localEulerAngles;
-				v.z = f;
+				v.z = angleRot - 90;
 				extraTransform.localEulerAngles = v;
 				
-				float a = extraRenderer.material.color.a - dt*2;
 				Color c = extraRenderer.material.color;
-				c.a = a;
+				c.a -= dt*2;
 				extraRenderer.material.color = c;
 				
 				if (extraRenderer.material.color.a <= 0)
@@ -437,9 +414,8 @@ public class ExtraHandler : MonoBehaviour
 			}
 			else
 			{		
-				float a = extraRenderer.material.color.a - dt*2;
 				Color c = extraRenderer.material.color;
-				c.a = a;
+				c.a -= dt*2;
 				extraRenderer.material.color = c;
 				
 				if (extraRenderer.material.color.a <= 0)

@@ -84,9 +84,8 @@ public class PowerUpHandler : MonoBehaviour
 		{
 			// The fade takes about 0.5 s at 2 alpha per second, while spinning at 500 degrees per
 			// second.
-			float a = powRenderer.material.color.a - dt*2;
 			Color c = powRenderer.material.color;
-			c.a = a;
+			c.a -= dt*2;
 			powRenderer.material.color = c;
 			
 			powTransform.Rotate (0, 0, dt*500);

@@ -47,9 +47,8 @@ public class SolarManager : MonoBehaviour {
 				// A ring only fades in while on screen and still BORN; it turns LIVE once alpha
 				// reaches 1, which takes about one second.
 				if( ringList[i].renderer.isVisible && ringList[i].state == SolarRingHandler.BORN ){
-					float tmpAlpha									= ringList[i].meshRenderer.material.color.a + deltaTime;
 					Color tmpColor									= ringList[i].meshRenderer.material.color;
-					tmpColor.a										= tmpAlpha;
+					tmpColor.a										+= deltaTime;
 									ringList[i].meshRenderer.material.color				= tmpColor;
 					
 					if( ringList[i].meshRenderer.material.color.a >= 1 )
@@ -59,15 +58,13 @@ public class SolarManager : MonoBehaviour {
 						// Absorbed rings fade alpha to zero and shrink to zero scale; the clamps
 						// stop either going negative.
 						if( ringList[i].meshRenderer.material.color.a > 0 ){
-							float tmpAlpha								= ringList[i].meshRenderer.material.color.a - deltaTime;
 							Color tmpColor								= ringList[i].meshRenderer.material.color;
-							tmpColor.a									= tmpAlpha;
+							tmpColor.a									-= deltaTime;
 									ringList[i].meshRenderer.material.color		= tmpColor;
 							
 							if( ringList[i].meshRenderer.material.color.a <= 0 ){
-								float tmp									= 0f;
 								tmpColor									= ringList[i].meshRenderer.material.color;
-								tmpColor.a									= tmp;
+								tmpColor.a									= 0f;
 								ringList[i].meshRenderer.material.color		= tmpColor;
 							}
 							
@@ -75,9 +72,8 @@ public class SolarManager : MonoBehaviour {
 							if( ringList[i].solarTransform.localScale.x > 0 ){
 								// Scale shrinks twice as fast as alpha, so from 1 it reaches zero
 								// in about half a second while alpha still sits near 0.5.
-								float tmp									= ringList[i].solarTransform.localScale.x - (deltaTime * 2);
 								Vector3 tmpVectorScale						= ringList[i].solarTransform.localScale;
-								tmpVectorScale.x							= tmp;
+								tmpVectorScale.x							-= deltaTime * 2;
 								ringList[i].solarTransform.localScale		= tmpVectorScale;
 								
 								// Y and Z copy the new X, so the ring shrinks uniformly whatever
@@ -92,17 +88,14 @@ public class SolarManager : MonoBehaviour {
 								ringList[i].solarTransform.localScale		= tmpVectorScale;
 								
 								if( ringList[i].solarTransform.localScale.x <= 0 ){
-									tmp											= 0f;
 									tmpVectorScale								= ringList[i].solarTransform.localScale;
-									tmpVectorScale.z							= tmp;
+									tmpVectorScale.z							= 0f;
 									ringList[i].solarTransform.localScale		= tmpVectorScale;
-									tmpZY										= tmp;
 									tmpVectorScale								= ringList[i].solarTransform.localScale;
-									tmpVectorScale.y							= tmpZY;
+									tmpVectorScale.y							= 0f;
 									ringList[i].solarTransform.localScale		= tmpVectorScale;
-									float tmpX									= tmpZY;
 									tmpVectorScale								= ringList[i].solarTransform.localScale;
-									tmpVectorScale.x							= tmpX;
+									tmpVectorScale.x							= 0f;
 									ringList[i].solarTransform.localScale		= tmpVectorScale;
 								}
 							}
@@ -133,22 +126,19 @@ public class SolarManager : MonoBehaviour {
 				
 				if(ringList[i].state == SolarRingHandler.ABSORBED	){
 					if(ringList[i].meshRenderer.material.color.a > 0){
-						float tmpAlpha												= ringList[i].meshRenderer.material.color.a - deltaTime;
 						Color tmpColor												= ringList[i].meshRenderer.material.color;
-						tmpColor.a													= tmpAlpha;
+						tmpColor.a													-= deltaTime;
 							 ringList[i].meshRenderer.material.color				= tmpColor;
 						if( ringList[i].meshRenderer.material.color.a <= 0 ){
-							float tmp												= 0f;
 							tmpColor												= ringList[i].meshRenderer.material.color;
-							tmpColor.a												= tmp;
+							tmpColor.a												= 0f;
 							ringList[i].meshRenderer.material.color					= tmpColor;
 						}
 						
 						
 						if( ringList[i].solarTransform.localScale.x > 0){
-							float tmp											= ringList[i].solarTransform.localScale.x - (deltaTime * 2);
 							Vector3 tmpVectorScale								= ringList[i].solarTransform.localScale;
-							tmpVectorScale.x									= tmp;
+							tmpVectorScale.x									-= deltaTime * 2;
 							ringList[i].solarTransform.localScale				= tmpVectorScale;
 							
 							float tmpZY											= ringList[i].solarTransform.localScale.x;
@@ -160,26 +150,22 @@ public class SolarManager : MonoBehaviour {
 							tmpVectorScale.y									= tmpZY;
 							ringList[i].solarTransform.localScale				= tmpVectorScale;
 							if(ringList[i].solarTransform.localScale.x <= 0){
-								tmp												= 0f;
 								tmpVectorScale									= ringList[i].solarTransform.localScale;
-								tmpVectorScale.z								= tmp;
+								tmpVectorScale.z								= 0f;
 								ringList[i].solarTransform.localScale			= tmpVectorScale;
-								tmpZY											= tmp;
 								tmpVectorScale									= ringList[i].solarTransform.localScale;
-								tmpVectorScale.y								= tmpZY;
+								tmpVectorScale.y								= 0f;
 								ringList[i].solarTransform.localScale			= tmpVectorScale;
-								float tmpX										= tmpZY;
 								tmpVectorScale									= ringList[i].solarTransform.localScale;
-								tmpVectorScale.x								= tmpX;
+								tmpVectorScale.x								= 0f;
 								ringList[i].solarTransform.localScale			= tmpVectorScale;
 							}
 						}
 					}	
 				}else{	
 					// Non-absorbed rings only fade; their scale stays as it is.
-					float tmpAlpha													= ringList[i].meshRenderer.material.color.a - deltaTime;
 					Color tmpColor													= ringList[i].meshRenderer.material.color;
-					tmpColor.a														= tmpAlpha;
+					tmpColor.a														-= deltaTime;
 							ringList[i].meshRenderer.material.color					= tmpColor;
 				}
 				

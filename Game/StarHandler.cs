@@ -61,56 +61,47 @@ public class StarHandler : MonoBehaviour{
 			// X and Y swing between 0.8 and 1.2 at one unit per second, about 0.4 s each way; Z is
 			// left alone.
 			if( blowAnimState == BLOW_UP ){
-				float tmp						= starTransform.localScale.x + deltaTime;
 				Vector3 tmpVectorScale			= starTransform.localScale;
-				tmpVectorScale.x				= tmp;
+				tmpVectorScale.x				+= deltaTime;
 				starTransform.localScale		= tmpVectorScale;
 				
-				tmp								= starTransform.localScale.y + deltaTime;
 				tmpVectorScale					= starTransform.localScale;
-				tmpVectorScale.y				= tmp;
+				tmpVectorScale.y				+= deltaTime;
 				starTransform.localScale		= tmpVectorScale;
 				
 				if( starTransform.localScale.x >= 1.2f ){
-					tmp							= 1.2f;
 					tmpVectorScale				= starTransform.localScale;
-					tmpVectorScale.x			= tmp;
+					tmpVectorScale.x			= 1.2f;
 					starTransform.localScale	= tmpVectorScale;
 					
-					tmp							= 1.2f;
 					tmpVectorScale				= starTransform.localScale;
-					tmpVectorScale.y			= tmp;
+					tmpVectorScale.y			= 1.2f;
 					starTransform.localScale	= tmpVectorScale;
 					blowAnimState				= BLOW_DW;
 				}
 			}else if( blowAnimState == BLOW_DW ){
-				float tmp						= starTransform.localScale.y - deltaTime;
 				Vector3 tmpVectorScale			= starTransform.localScale;
-				tmpVectorScale.y				= tmp;
+				tmpVectorScale.y				-= deltaTime;
 				starTransform.localScale		= tmpVectorScale;
 				
-				tmp								= starTransform.localScale.x - deltaTime;
 				tmpVectorScale					= starTransform.localScale;
-				tmpVectorScale.x				= tmp;
+				tmpVectorScale.x				-= deltaTime;
 				starTransform.localScale		= tmpVectorScale;
 				
 				if( starTransform.localScale.y <= 0.8f ){
-					tmp							= 0.8f;
 					tmpVectorScale				= starTransform.localScale;
-					tmpVectorScale.y			= tmp;
+					tmpVectorScale.y			= 0.8f;
 					starTransform.localScale	= tmpVectorScale;
 					
-					tmp							= 0.8f;
 					tmpVectorScale				= starTransform.localScale;
-					tmpVectorScale.x			= tmp;
+					tmpVectorScale.x			= 0.8f;
 					starTransform.localScale	= tmpVectorScale;
 					blowAnimState				= BLOW_UP;
 				}	
 			}
 		}else if( sState == StarHandler.DEAD ){
-			float tmp						= starRenderer.material.color.a - deltaTime;
 			Color tmpColor					= starRenderer.material.color;
-			tmpColor.a						= tmp;
+			tmpColor.a						-= deltaTime;
 			starRenderer.material.color		= tmpColor;
 			
 			// Spins 750 degrees per second while the star fades out.
