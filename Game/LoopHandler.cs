@@ -7,7 +7,7 @@ using UnityEngine;
 /// so edit both places together.
 /// </summary>
 [Serializable]
-public partial class @LoopHandler : MonoBehaviour
+public partial class LoopHandler : MonoBehaviour
 {
     public LoopHandler ( ) {
     	this.isAppLicensed = true;

@@ -42,23 +42,18 @@ public class ShootingStarHandler : MonoBehaviour
 		tempColor.a = 0.5f;
 		shootingStarRenderer.material.color = tempColor;
 		
-		float o;
-		
-		o = UnityEngine.Random.Range (ShootingStarHandler.MIN_X_POS,
-		                              ShootingStarHandler.MAX_X_POS);
 		tempColor = tr.material.color;
 		tempColor.a = 0.5f;
 		tr.material.color = tempColor;
 		
 		Vector3 temp1 = shootingStarTransform.position;
-		temp1.x = o;
+		temp1.x = UnityEngine.Random.Range (ShootingStarHandler.MIN_X_POS,
+		                                    ShootingStarHandler.MAX_X_POS);
 		shootingStarTransform.position = temp1;
 		
 		// Every star starts at the top of the band, y = -3.
-		o = ShootingStarHandler.MAX_Y_POS;
-		
 		Vector3 temp2 = shootingStarTransform.position;
-		temp2.y = o;
+		temp2.y = ShootingStarHandler.MAX_Y_POS;
 		shootingStarTransform.position = temp2;
 	}
 	
