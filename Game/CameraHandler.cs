@@ -32,7 +32,7 @@ public class CameraHandler : MonoBehaviour
 	
 	
 	
-	// Velocit√† della camera. //
+	// Velocità della camera. //
 	public static float speed;
 	public static float MIN_SPEED = 2f;
 	public static float MID_SPEED = 3.7f;
@@ -205,9 +205,8 @@ public class CameraHandler : MonoBehaviour
  					if (cameraTransform.position.y <= SPLASH_POS.y)
  					{
  						camState = IDLE;
- 						float yRef;
  						cameraTransform.position = new Vector3(cameraTransform.position.x,
-							yRef = SPLASH_POS.y,
+							SPLASH_POS.y,
 							cameraTransform.position.z);
  					}
  				}
@@ -240,9 +239,8 @@ public class CameraHandler : MonoBehaviour
 						LoopHandler.loopPrevState == LoopHandler.SPLASH_STATE)
 					{
 						camState = IDLE;
-						float yRef;
 						cameraTransform.position = new Vector3(cameraTransform.position.x,
-							yRef = MAIN_POS.y,
+							MAIN_POS.y,
 							cameraTransform.position.z);
 						
 						// Once the camera reaches main, both menu backgrounds are reparented under
@@ -285,9 +283,8 @@ public class CameraHandler : MonoBehaviour
 						else
 						{
 							camState = IDLE;
-							float xRef;
 							cameraTransform.position = new Vector3(
-								xRef = MAIN_POS.x,
+								MAIN_POS.x,
 								cameraTransform.position.y,
 								cameraTransform.position.z);
 							
@@ -323,9 +320,8 @@ public class CameraHandler : MonoBehaviour
 						else
 						{
 							camState = IDLE;
-							float xRef;
 							cameraTransform.position = new Vector3(
-								xRef = MAIN_POS.x,
+								MAIN_POS.x,
 								cameraTransform.position.y,
 								cameraTransform.position.z);
 							
@@ -361,9 +357,8 @@ public class CameraHandler : MonoBehaviour
 						else
 						{
 							camState = IDLE;
-							float yRef;
 							cameraTransform.position = new Vector3(cameraTransform.position.x,
-								yRef = MAIN_POS.y,
+								MAIN_POS.y,
 								cameraTransform.position.z);
 							
 							menuSpeed = 0;
@@ -412,9 +407,8 @@ public class CameraHandler : MonoBehaviour
 					else
 					{
 						camState = IDLE;
-						float xRef;
 						cameraTransform.position = new Vector3(
-							xRef = OPTIONS_POS.x,
+							OPTIONS_POS.x,
 							cameraTransform.position.y,
 							cameraTransform.position.z);
 						
@@ -462,9 +456,8 @@ public class CameraHandler : MonoBehaviour
 					else
 					{
 						camState = IDLE;
-						float xRef;
 						cameraTransform.position = new Vector3(
-							xRef = STORE_POS.x,
+							STORE_POS.x,
 							cameraTransform.position.y,
 							cameraTransform.position.z);
 						
@@ -512,9 +505,8 @@ public class CameraHandler : MonoBehaviour
 					else
 					{
 						camState = IDLE;
-						float yRef;
 						cameraTransform.position = new Vector3(cameraTransform.position.x,
-							yRef = STAGES_POS.y,
+							STAGES_POS.y,
 							cameraTransform.position.z);
 						
 						menuSpeed = 0;
@@ -634,22 +626,20 @@ public class CameraHandler : MonoBehaviour
 		bgParallax1.enabled = false;
 		bgParallax2.enabled = false;
 		
-		float xRef;
 		// Both parallax offsets are reset to 1 on x and the foregrounds to x 0, so the next run
 		// starts from the same layout.
 		bgParallax1.material.mainTextureOffset = new Vector2(
-			xRef = 1f,
+			1f,
 			bgParallax1.material.mainTextureOffset.y
 		);
 		
-		float yRef;
 		bgParallax2.material.mainTextureOffset = new Vector2(
-			yRef = 1f,
+			1f,
 			bgParallax2.material.mainTextureOffset.y
 		);
 		
 		foregroundsTransform.position = new Vector3(
-			xRef = 0,
+			0,
 			foregroundsTransform.position.y,
 			foregroundsTransform.position.z
 		);
