@@ -44,47 +44,47 @@ public class SocialNetworks : MonoBehaviour
  public static void UnloadUnusedGameAssets()
  {
         // Check platform and exec right actions
-        GameObject gameObjectAndroid=null;
-        GameObject gameObjectiOS=null;
+        GameObject gameObjectEtcetera=null;
+        GameObject gameObjectSocialNetworking=null;
 
         GameObject gameObjectFacebookAndroid=null;
         GameObject gameObjectTwitterAndroid=null;
-        GameObject gameObjectPingAndroid=null;
+        GameObject gameObjectEtceteraAndroid=null;
         // Each platform keeps its own plugin managers and destroys the other platform's; on any
         // other platform all five are destroyed. Each Find result is checked for null because an
         // object may already be gone.
         if(LoopHandler.devicePlatform==LoopHandler.PLATFORM_ANDROID)
         {   
-               gameObjectAndroid = GameObject.Find("EtceteraManager");
-               gameObjectiOS = GameObject.Find("SocialNetworkingManager");
+               gameObjectEtcetera = GameObject.Find("EtceteraManager");
+               gameObjectSocialNetworking = GameObject.Find("SocialNetworkingManager");
               
-               if (gameObjectAndroid != null) GameObject.Destroy(gameObjectAndroid);
-               if (gameObjectiOS != null) GameObject.Destroy(gameObjectiOS);
+               if (gameObjectEtcetera != null) GameObject.Destroy(gameObjectEtcetera);
+               if (gameObjectSocialNetworking != null) GameObject.Destroy(gameObjectSocialNetworking);
         }
         else if (LoopHandler.devicePlatform==LoopHandler.PLATFORM_IOS)
         {
               gameObjectFacebookAndroid = GameObject.Find("FacebookAndroidManager");
                gameObjectTwitterAndroid = GameObject.Find("TwitterAndroidManager");
-               gameObjectPingAndroid = GameObject.Find("EtceteraAndroidManager");
+               gameObjectEtceteraAndroid = GameObject.Find("EtceteraAndroidManager");
         
 
                if (gameObjectFacebookAndroid != null) GameObject.Destroy(gameObjectFacebookAndroid);
                if (gameObjectTwitterAndroid != null) GameObject.Destroy(gameObjectTwitterAndroid);
-               if (gameObjectPingAndroid != null) GameObject.Destroy(gameObjectPingAndroid);
+               if (gameObjectEtceteraAndroid != null) GameObject.Destroy(gameObjectEtceteraAndroid);
         }
         else
         {
                gameObjectFacebookAndroid = GameObject.Find("FacebookAndroidManager");
                gameObjectTwitterAndroid = GameObject.Find("TwitterAndroidManager");
-               gameObjectPingAndroid = GameObject.Find("EtceteraAndroidManager");
-               gameObjectAndroid = GameObject.Find("EtceteraManager");
-               gameObjectiOS = GameObject.Find("SocialNetworkingManager");
+               gameObjectEtceteraAndroid = GameObject.Find("EtceteraAndroidManager");
+               gameObjectEtcetera = GameObject.Find("EtceteraManager");
+               gameObjectSocialNetworking = GameObject.Find("SocialNetworkingManager");
               
                if (gameObjectFacebookAndroid != null) GameObject.Destroy(gameObjectFacebookAndroid);
                if (gameObjectTwitterAndroid != null) GameObject.Destroy(gameObjectTwitterAndroid);
-               if (gameObjectPingAndroid != null) GameObject.Destroy(gameObjectPingAndroid);
-               if (gameObjectAndroid != null) GameObject.Destroy(gameObjectAndroid);
-               if (gameObjectiOS != null) GameObject.Destroy(gameObjectiOS);
+               if (gameObjectEtceteraAndroid != null) GameObject.Destroy(gameObjectEtceteraAndroid);
+               if (gameObjectEtcetera != null) GameObject.Destroy(gameObjectEtcetera);
+               if (gameObjectSocialNetworking != null) GameObject.Destroy(gameObjectSocialNetworking);
         }
  }
 
